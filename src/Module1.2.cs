@@ -1072,6 +1072,6 @@ internal static partial class Module1
 
 	internal static unsafe pwiz.vendor_api.Agilent.MSScanType GetMSScanType(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
-		return diu((nj*)((nint)spectrum + 4)).MSScanType;
+		return (pwiz.vendor_api.Agilent.MSScanType)diu((nj*)((nint)spectrum + 4)).MSScanType;
 	}
 }

@@ -440,7 +440,7 @@ internal partial class Module1
 
     internal static unsafe std.dg* crf(std.dg* n, std.dg* _Right)
     {
-        std.dg* result = ctb(n, cwp(_Right));
+        std.dg* result = ctb(n, Forward(_Right));
         return result;
     }
 
@@ -844,10 +844,10 @@ internal partial class Module1
         // valid for the head call.
         if ((n == _Right))
         {
-            cva(n, _Roff + num, bgl);
-            cva(n, 0u, _Roff);
+            Erase(n, _Roff + num, bgl);
+            Erase(n, 0u, _Roff);
         }
-        else if (cvb(n, num, false))
+        else if (Grow(n, num, false))
         {
             // The source offset is in characters, so _Roff 3 skips 6 bytes.
             clw(cto(n), (char*)((byte*)ejc(_Right) + (int)(_Roff * 2u)), num);
@@ -873,7 +873,7 @@ internal partial class Module1
                 {
                     clw((char*)((byte*)n + 4), source, _Newsize);
                 }
-                cve((std.fd*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
+                Deallocate((std.fd*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
             }
         }
         *(int*)((byte*)n + 24) = 7;
@@ -951,7 +951,7 @@ internal partial class Module1
 
     internal static unsafe std.ds* cty(std.ds* n, int _Off)
     {
-        cvm((std.dt*)n, _Off);
+        AddOffset((std.dt*)n, _Off);
         std.ds* result = n;
         return result;
     }
@@ -1068,7 +1068,7 @@ internal partial class Module1
             // num is reused here as the new total length, e.g. 4 existing bytes plus 3 copied
             // gives 7.
             num = (uint)(*(int*)((byte*)n + 20)) + _Count;
-            if (cuw(n, num, false))
+            if (Grow(n, num, false))
             {
                 // ctf is read only after cuw returns, so the destination is whatever buffer n
                 // holds at that point. Bytes are appended at the old length.
@@ -1104,10 +1104,10 @@ internal partial class Module1
         // second one uses.
         if ((n == _Right))
         {
-            cuu(n, _Roff + num, bgk);
-            cuu(n, 0u, _Roff);
+            Erase(n, _Roff + num, bgk);
+            Erase(n, 0u, _Roff);
         }
-        else if (cuw(n, num, false))
+        else if (Grow(n, num, false))
         {
             cma(ctf(n), (sbyte*)((byte*)ejb(_Right) + (int)_Roff), num);
             cuv(n, num);
