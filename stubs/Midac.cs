@@ -26,7 +26,8 @@ namespace Agilent.MassSpectrometry.MIDAC
         }
 
         /// <summary>
-        /// The drift bins of a frame, numbered from 1, whose counts are not zero.
+        /// The drift bins, counted from 0, whose counts are not zero in the frame frameNumber
+        /// (frames are counted from 1).
         /// </summary>
         public short[] NonEmptyDriftBins(int frameNumber)
         {
