@@ -13,16 +13,16 @@ internal static unsafe class Program
 
         // A string object from the native heap, emptied as its constructor does.
         std.dg* text = (std.dg*)Module1.@new((uint)sizeof(std.dg));
-        Module1.cte(text, false, 0u);
+        Module1.Tidy(text, false, 0u);
         foreach (string part in new[] { first, second })
         {
             fixed (byte* bytes = Encoding.UTF8.GetBytes(part + "\0"))
             {
-                Module1.crh(text, (sbyte*)bytes);
+                Module1.AddAssign(text, (sbyte*)bytes);
             }
         }
-        Console.WriteLine($"string: \"{Module1.cnq(text, true)}\", length {Module1.crk(text)}");
-        Module1.cte(text, true, 0u);
+        Console.WriteLine($"string: \"{Module1.ToManagedString(text, true)}\", length {Module1.Size(text)}");
+        Module1.Tidy(text, true, 0u);
         Module1.delete(text);
 
         var filter = Module1.CreateSpecFilter(first.Length, true);
@@ -33,15 +33,15 @@ internal static unsafe class Program
         FrameImpl* frame = (FrameImpl*)Module1.@new((uint)sizeof(FrameImpl));
         *(int*)((byte*)frame + 4) = 1;
         *(std.ed*)((byte*)frame + 24) = default;
-        Module1.cru((eq*)((byte*)frame + 12), reader);
-        std.ed* bins = Module1.cqh(frame);
+        Module1.InitHandle((eq*)((byte*)frame + 12), reader);
+        std.ed* bins = Module1.GetNonEmptyDriftBins(frame);
         short* bin = (short*)*(int*)((byte*)bins + 4);
-        Console.Write($"frame {Module1.cqd(frame)} drift bins:");
+        Console.Write($"frame {Module1.GetFrameIndex(frame)} drift bins:");
         for (; bin != (short*)*(int*)((byte*)bins + 8); bin++)
         {
             Console.Write($" {*bin}");
         }
         Console.WriteLine();
-        Module1.crv((eq*)((byte*)frame + 12));
+        Module1.FreeHandle((eq*)((byte*)frame + 12));
     }
 }

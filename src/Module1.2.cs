@@ -9,13 +9,13 @@ internal static partial class Module1
 {
 	/// <summary>
 	/// Removes count chars at offset from a narrow string. An offset past the current size (stored
-	/// at +20) is reported through cuz before any change.
+	/// at +20) is reported through ThrowOutOfRange before any change.
 	/// </summary>
 	internal static unsafe std.dg* Erase(std.dg* str, uint offset, uint count)
 	{
 		if ((uint)(*(int*)((nint)str + 20)) < offset)
 		{
-			cuz(str);
+			ThrowOutOfRange(str);
 		}
 		uint size = (uint)(*(int*)((nint)str + 20));
 		// The count is clamped so the erase never runs past the end. With size 10, offset 7 and
@@ -28,8 +28,8 @@ internal static partial class Module1
 		{
 			// Moves the tail left over the gap (size - offset - count chars), then sets the new
 			// size.
-			cmb((sbyte*)((nint)ctf(str) + (int)offset), (sbyte*)((nint)ctf(str) + (int)offset + (int)count), size - offset - count);
-			cuv(str, size - count);
+			Move((sbyte*)((nint)Chars(str) + (int)offset), (sbyte*)((nint)Chars(str) + (int)offset + (int)count), size - offset - count);
+			SetSize(str, size - count);
 		}
 		return str;
 	}
@@ -37,29 +37,29 @@ internal static partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool Grow(std.dg* str, uint newSize, [MarshalAs(UnmanagedType.U1)] bool trim)
 	{
-		// A request above MaxSize is reported through cuy before any allocation is tried.
+		// A request above MaxSize is reported through ThrowLengthError before any allocation is tried.
 		if (MaxSize(str) < newSize)
 		{
-			cuy(str);
+			ThrowLengthError(str);
 		}
 		uint size = (uint)(*(int*)((nint)str + 20));
 		// The capacity at +24 is compared with the request. Only a larger request reallocates,
 		// keeping the current size worth of content.
 		if ((uint)(*(int*)((nint)str + 24)) < newSize)
 		{
-			cvu(str, newSize, size);
+			Reallocate(str, newSize, size);
 		}
 		else if (trim && newSize < 16u)
 		{
 			// With trim set and the request below 16 chars, storage moves back to the inline form
 			// and keeps min(newSize, size) chars.
-			cte(str, true, newSize < size ? newSize : size);
+			Tidy(str, true, newSize < size ? newSize : size);
 		}
 		else if (newSize == 0u)
 		{
 			// A zero request on a buffer that is already big enough just empties it and keeps the
 			// capacity.
-			cuv(str, 0u);
+			SetSize(str, 0u);
 		}
 		// The result is true only when a nonzero size was asked for, so callers can skip writing
 		// chars after a zero request.
@@ -72,8 +72,8 @@ internal static partial class Module1
 		// A pointer is inside when it is in [data, data + size). The end address itself counts as
 		// outside.
 		if (ptr == null
-			|| (nuint)(nint)ptr < (nuint)(nint)ctf(str)
-			|| (nuint)((nint)ctf(str) + *(int*)((nint)str + 20)) <= (nuint)(nint)ptr)
+			|| (nuint)(nint)ptr < (nuint)(nint)Chars(str)
+			|| (nuint)((nint)Chars(str) + *(int*)((nint)str + 20)) <= (nuint)(nint)ptr)
 		{
 			return false;
 		}
@@ -88,7 +88,7 @@ internal static partial class Module1
 	{
 		if ((uint)(*(int*)((nint)str + 20)) < offset)
 		{
-			cvd(str);
+			ThrowOutOfRange(str);
 		}
 		uint size = (uint)(*(int*)((nint)str + 20));
 		if (size - offset < count)
@@ -97,8 +97,8 @@ internal static partial class Module1
 		}
 		if (0u < count)
 		{
-			clx((char*)((nint)cto(str) + (int)(offset * 2u)), (char*)((nint)cto(str) + (int)(offset * 2u) + (int)(count * 2u)), size - offset - count);
-			ctm(str, size - count);
+			Move((char*)((nint)Chars(str) + (int)(offset * 2u)), (char*)((nint)Chars(str) + (int)(offset * 2u) + (int)(count * 2u)), size - offset - count);
+			SetSize(str, size - count);
 		}
 		return str;
 	}
@@ -108,20 +108,20 @@ internal static partial class Module1
 	{
 		if (MaxSize(str) < newSize)
 		{
-			cvc(str);
+			ThrowLengthError(str);
 		}
 		uint size = (uint)(*(int*)((nint)str + 20));
 		if ((uint)(*(int*)((nint)str + 24)) < newSize)
 		{
-			cvw(str, newSize, size);
+			Reallocate(str, newSize, size);
 		}
 		else if (trim && newSize < 8u)
 		{
-			ctn(str, true, newSize < size ? newSize : size);
+			Tidy(str, true, newSize < size ? newSize : size);
 		}
 		else if (newSize == 0u)
 		{
-			ctm(str, 0u);
+			SetSize(str, 0u);
 		}
 		return 0u < newSize;
 	}
@@ -142,21 +142,21 @@ internal static partial class Module1
 		*(int*)((nint)buffer + 64) = state;
 		if (count != 0u && (*(int*)((nint)buffer + 64) & 6) != 6)
 		{
-			sbyte* data = ctk((std.fa*)((nint)buffer + 68), count);
-			cma(data, source, count);
+			sbyte* data = Allocate((std.fa*)((nint)buffer + 68), count);
+			Copy(data, source, count);
 			*(int*)((nint)buffer + 60) = (int)((nint)data + (int)count);
 			if ((*(int*)((nint)buffer + 64) & 4) == 0)
 			{
-				dxx((std.dm*)buffer, data, data, data + count);
+				SetGetArea((std.dm*)buffer, data, data, data + count);
 			}
 			if ((*(int*)((nint)buffer + 64) & 2) == 0)
 			{
 				sbyte* next = (*(int*)((nint)buffer + 64) & 16) != 0 ? data + count : data;
-				dxy((std.dm*)buffer, data, next, data + count);
+				SetPutArea((std.dm*)buffer, data, next, data + count);
 				// When the put area could not be set, the get area falls back to an empty view.
-				if (dxt((std.dm*)buffer) == null)
+				if (GetAreaNext((std.dm*)buffer) == null)
 				{
-					dxx((std.dm*)buffer, data, null, data);
+					SetGetArea((std.dm*)buffer, data, null, data);
 				}
 			}
 			*(int*)((nint)buffer + 64) = *(int*)((nint)buffer + 64) | 1;
@@ -192,8 +192,8 @@ internal static partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool AreEqual(std.fc* left, std.fc* right)
 	{
-		// Both iterators are checked by cvy first, then their positions at +8 are compared.
-		cvy(left, right);
+		// Both iterators are checked by CheckCompatible first, then their positions at +8 are compared.
+		CheckCompatible(left, right);
 		return *(int*)((nint)left + 8) == *(int*)((nint)right + 8);
 	}
 
@@ -230,7 +230,7 @@ internal static partial class Module1
 
 	internal static unsafe std.dt* AddOffset(std.dt* iterator, int offset)
 	{
-		dzw((std.du*)iterator, offset);
+		AddOffset((std.du*)iterator, offset);
 		return iterator;
 	}
 
@@ -241,17 +241,17 @@ internal static partial class Module1
 
 	internal static unsafe std._Container_proxy* Allocate(std.gb* allocator, uint count)
 	{
-		return cxc(count, null);
+		return AllocateProxies(count, null);
 	}
 
 	internal static unsafe void ReleaseContainer(std.gc* container)
 	{
-		dvs((std._Container_base12*)container);
+		OrphanAll((std._Container_base12*)container);
 	}
 
 	internal static unsafe void ReleaseContainer(std.gd* container)
 	{
-		dvs((std._Container_base12*)container);
+		OrphanAll((std._Container_base12*)container);
 	}
 
 	internal static unsafe uint MaxSize(std.dg* str)
@@ -273,8 +273,8 @@ internal static partial class Module1
 	{
 		// The bound is size * 2 bytes because each element is a 2 byte char.
 		if (ptr == null
-			|| (nuint)(nint)ptr < (nuint)(nint)cto(str)
-			|| (nuint)((nint)cto(str) + *(int*)((nint)str + 20) * 2) <= (nuint)(nint)ptr)
+			|| (nuint)(nint)ptr < (nuint)(nint)Chars(str)
+			|| (nuint)((nint)Chars(str) + *(int*)((nint)str + 20) * 2) <= (nuint)(nint)ptr)
 		{
 			return false;
 		}
@@ -283,12 +283,12 @@ internal static partial class Module1
 
 	internal static unsafe std.fx._Node* Allocate(std.fy* allocator, uint count)
 	{
-		return cxg(count, null);
+		return AllocateTransitionNodes(count, null);
 	}
 
 	internal static unsafe std.fz._Node* Allocate(std.ga* allocator, uint count)
 	{
-		return cxk(count, null);
+		return AllocateNodes(count, null);
 	}
 
 	internal static unsafe uint MaxSize(std.fa* allocator)
@@ -299,7 +299,7 @@ internal static partial class Module1
 
 	internal static unsafe char* Allocate(std.fd* allocator, uint count)
 	{
-		return cxl(count, null);
+		return AllocateChars(count, null);
 	}
 
 	internal static unsafe uint MaxSize(std.fd* allocator)
@@ -312,7 +312,7 @@ internal static partial class Module1
 
 	internal static unsafe std.fw* InitIterator(std.fw* iterator)
 	{
-		cmg((std._Iterator_base12*)iterator);
+		InitIterator((std._Iterator_base12*)iterator);
 		return iterator;
 	}
 
@@ -339,7 +339,7 @@ internal static partial class Module1
 
 	internal static unsafe void ConstructWith(std.gb* allocator, std._Container_proxy* dest, std._Container_proxy* source)
 	{
-		cyu(allocator, dest, Forward(source));
+		Construct(allocator, dest, Forward(source));
 	}
 
 	internal static unsafe void DestroyWith(std.gb* allocator, std._Container_proxy* dest)
@@ -405,62 +405,62 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gf* error)
 	{
-		eaq(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 80));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 80));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gh* error)
 	{
-		eas(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gj* error)
 	{
-		eau(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gl* error)
 	{
-		eaw(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gn* error)
 	{
-		eaz(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 48));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 48));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gp* error)
 	{
-		ebb(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 80));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 80));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gr* error)
 	{
-		ebd(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gt* error)
 	{
-		ebf(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gv* error)
 	{
-		ebh(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.gx* error)
 	{
-		ebj(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void Destroy(std.fm* allocator, pwiz.vendor_api.Agilent.Transition* ptr)
@@ -490,13 +490,13 @@ internal static partial class Module1
 
 	internal static unsafe std.he* Assign(std.he* target, std.he* source)
 	{
-		cmg((std._Iterator_base12*)target, (std._Iterator_base12*)source);
+		InitIterator((std._Iterator_base12*)target, (std._Iterator_base12*)source);
 		return target;
 	}
 
 	internal static unsafe void DestroyIterator(std.he* iterator)
 	{
-		cmi((std._Iterator_base12*)iterator);
+		Orphan((std._Iterator_base12*)iterator);
 	}
 
 	internal static unsafe void DestroyIterator(std.hf* iterator)
@@ -506,28 +506,28 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyIterator(std.hg* iterator)
 	{
-		cmi((std._Iterator_base12*)iterator);
+		Orphan((std._Iterator_base12*)iterator);
 	}
 
 	internal static unsafe std.hg* Assign(std.hg* target, std.hg* source)
 	{
-		cmg((std._Iterator_base12*)target, (std._Iterator_base12*)source);
+		InitIterator((std._Iterator_base12*)target, (std._Iterator_base12*)source);
 		return target;
 	}
 
 	internal static unsafe void DestroyDateError(boost.date_time.ha* error)
 	{
-		eax((boost.date_time.gz*)error);
+		DestroyDateError((boost.date_time.gz*)error);
 	}
 
 	internal static unsafe void DestroyDateError(boost.date_time.hb* error)
 	{
-		eax((boost.date_time.gz*)error);
+		DestroyDateError((boost.date_time.gz*)error);
 	}
 
 	internal static unsafe std.he* InitIterator(std.he* iterator)
 	{
-		cmg((std._Iterator_base12*)iterator);
+		InitIterator((std._Iterator_base12*)iterator);
 		return iterator;
 	}
 
@@ -582,42 +582,42 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.hk* error)
 	{
-		ebz(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.hm* error)
 	{
-		ecb(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.ho* error)
 	{
-		ecd(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.hq* error)
 	{
-		ecf(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.hs* error)
 	{
-		ech(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyHolder(boost.hu* holder)
 	{
-		daa((boost.algorithm.hi*)holder);
+		DestroyHolder((boost.algorithm.hi*)holder);
 	}
 
 	internal static unsafe boost.hu* Assign(boost.hu* target, boost.hu* source)
 	{
-		ebw((boost.algorithm.hi*)target, (boost.algorithm.hi*)source);
+		Assign((boost.algorithm.hi*)target, (boost.algorithm.hi*)source);
 		return target;
 	}
 
@@ -641,7 +641,7 @@ internal static partial class Module1
 
 	internal static unsafe std.hy* Construct(std.hy* target, std.eg* source)
 	{
-		cqs(source);
+		DestroyIterator(source);
 		return target;
 	}
 
@@ -660,37 +660,37 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.hz* error)
 	{
-		eco(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 48));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 48));
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.ib* error)
 	{
-		ecq(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 48));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 48));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsLess(std.fc* left, std.fc* right)
 	{
-		cvy(left, right);
+		CheckCompatible(left, right);
 		// Positions are compared unsigned, so addresses above 2 GB still order correctly.
 		return (uint)(*(int*)((nint)left + 8)) < (uint)(*(int*)((nint)right + 8));
 	}
 
 	internal static unsafe void DestroyCounter(boost.detail.ie* counter)
 	{
-		dwj((boost.detail.sp_counted_base*)counter);
+		DestroyCounter((boost.detail.sp_counted_base*)counter);
 	}
 
 	internal static unsafe void DestroyCounter(boost.detail.ig* counter)
 	{
-		dwj((boost.detail.sp_counted_base*)counter);
+		DestroyCounter((boost.detail.sp_counted_base*)counter);
 	}
 
 	internal static unsafe void DestroyCounter(boost.detail.ih* counter)
 	{
-		dwj((boost.detail.sp_counted_base*)counter);
+		DestroyCounter((boost.detail.sp_counted_base*)counter);
 	}
 
 	internal static unsafe std.output_iterator_tag IteratorCategory(std.bg* iterator)
@@ -700,7 +700,7 @@ internal static partial class Module1
 
 	internal static unsafe std.bg* CopyRange(std.bg* result, sbyte* first, sbyte* last, std.bg dest, std.input_iterator_tag inputCategory, std.output_iterator_tag outputCategory)
 	{
-		day(result, first, last, dest);
+		CopyRange(result, first, last, dest);
 		return result;
 	}
 
@@ -715,8 +715,8 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.ij* error)
 	{
-		ecu(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void VerifyRange(std.eh* target, char* ptr, uint count)
@@ -731,7 +731,7 @@ internal static partial class Module1
 
 	internal static unsafe short* Allocate(std.fe* allocator, uint count)
 	{
-		return dcs(count, null);
+		return AllocateShorts(count, null);
 	}
 
 	internal static unsafe uint MaxSize(std.fe* allocator)
@@ -901,8 +901,8 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.ir* error)
 	{
-		edf(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 40));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
 	internal static unsafe void DestroyIterator(std.iu* iterator)
@@ -912,12 +912,12 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyIterator(std.iv* iterator)
 	{
-		cmi((std._Iterator_base12*)iterator);
+		Orphan((std._Iterator_base12*)iterator);
 	}
 
 	internal static unsafe std.iv* Assign(std.iv* target, std.iv* source)
 	{
-		cmg((std._Iterator_base12*)target, (std._Iterator_base12*)source);
+		InitIterator((std._Iterator_base12*)target, (std._Iterator_base12*)source);
 		return target;
 	}
 
@@ -928,29 +928,29 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyIterator(std.ix* iterator)
 	{
-		cmi((std._Iterator_base12*)iterator);
+		Orphan((std._Iterator_base12*)iterator);
 	}
 
 	internal static unsafe std.ix* Assign(std.ix* target, std.ix* source)
 	{
-		cmg((std._Iterator_base12*)target, (std._Iterator_base12*)source);
+		InitIterator((std._Iterator_base12*)target, (std._Iterator_base12*)source);
 		return target;
 	}
 
 	internal static unsafe void IterSwap(short* left, short* right)
 	{
-		del(left, right);
+		Swap(left, right);
 	}
 
 	internal static unsafe void IterSwap(float* left, float* right)
 	{
-		dem(left, right);
+		Swap(left, right);
 	}
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.iy* error)
 	{
-		edi(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 48));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 48));
 	}
 
 	internal static unsafe void DestroyIterator(std.jb* iterator)
@@ -960,7 +960,7 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyIterator(std.jc* iterator)
 	{
-		cmi((std._Iterator_base12*)iterator);
+		Orphan((std._Iterator_base12*)iterator);
 	}
 
 	internal static unsafe void DestroyIterator(std.jd* iterator)
@@ -981,13 +981,13 @@ internal static partial class Module1
 
 	internal static unsafe std.je* Assign(std.je* target, std.je* source)
 	{
-		dej((std.jb*)target, (std.jb*)source);
+		Assign((std.jb*)target, (std.jb*)source);
 		return target;
 	}
 
 	internal static unsafe std.jc* Assign(std.jc* target, std.jc* source)
 	{
-		cmg((std._Iterator_base12*)target, (std._Iterator_base12*)source);
+		InitIterator((std._Iterator_base12*)target, (std._Iterator_base12*)source);
 		return target;
 	}
 
@@ -1003,15 +1003,15 @@ internal static partial class Module1
 
 	internal static unsafe void DestroyCloneImpl(boost.exception_detail.jf* error)
 	{
-		edu(error);
-		dwe((boost.exception_detail.clone_base*)((nint)error + 48));
+		DestroyError(error);
+		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 48));
 	}
 
 	internal static unsafe void DestroyStringBuffer(boost.io.jh* buffer)
 	{
 		// The inner buffer at +16 is torn down before its base storage is released.
-		det((boost.io.jh*)((nint)buffer + 16));
-		dxz((std.el*)((nint)buffer + 16));
+		Tidy((boost.io.jh*)((nint)buffer + 16));
+		DestroyStreamBuffer((std.el*)((nint)buffer + 16));
 	}
 
 	internal static unsafe void DestroySharedPointer(boost.ji* pointer)
@@ -1023,12 +1023,12 @@ internal static partial class Module1
 	{
 		// The shared count sits at +4, after the stored pointer, and releasing it drops this
 		// owner's reference.
-		dwk((boost.detail.shared_count*)((nint)pointer + 4));
+		Release((boost.detail.shared_count*)((nint)pointer + 4));
 	}
 
 	internal static unsafe void DestroyCounter(boost.detail.jk* counter)
 	{
-		dwj((boost.detail.sp_counted_base*)counter);
+		DestroyCounter((boost.detail.sp_counted_base*)counter);
 	}
 
 	internal static void Noop()
@@ -1061,17 +1061,17 @@ internal static partial class Module1
 
 	internal static unsafe int GetScanId(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
-		return diu((nj*)((nint)spectrum + 4)).ScanId;
+		return GetTarget((nj*)((nint)spectrum + 4)).ScanId;
 	}
 
 	internal static unsafe int GetMSLevel(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
 		// Any level other than MSMS is reported as 1, so every non MSMS spectrum counts as MS1.
-		return diu((nj*)((nint)spectrum + 4)).MSLevelInfo == MSLevel.MSMS ? 2 : 1;
+		return GetTarget((nj*)((nint)spectrum + 4)).MSLevelInfo == MSLevel.MSMS ? 2 : 1;
 	}
 
 	internal static unsafe pwiz.vendor_api.Agilent.MSScanType GetMSScanType(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
-		return (pwiz.vendor_api.Agilent.MSScanType)diu((nj*)((nint)spectrum + 4)).MSScanType;
+		return (pwiz.vendor_api.Agilent.MSScanType)GetTarget((nj*)((nint)spectrum + 4)).MSScanType;
 	}
 }

@@ -2,58 +2,58 @@ using System;
 
 internal partial class Module1
 {
-    internal static readonly uint bgk = uint.MaxValue;
+    internal static readonly uint NoPosition = uint.MaxValue;
 
-    internal static readonly uint bgl = uint.MaxValue;
+    internal static readonly uint WideNoPosition = uint.MaxValue;
 
-    internal static unsafe void cuv(std.dg* n, uint _Newsize)
+    internal static unsafe void SetSize(std.dg* n, uint _Newsize)
     {
         sbyte nul = 0;
         *(int*)((byte*)n + 20) = (int)_Newsize;
-        cmc(ctf(n) + _Newsize, &nul);
+        Assign(Chars(n) + _Newsize, &nul);
     }
 
-    internal static unsafe void ctm(std.di* n, uint _Newsize)
+    internal static unsafe void SetSize(std.di* n, uint _Newsize)
     {
         char nul = '\0';
         *(int*)((byte*)n + 20) = (int)_Newsize;
-        cly(cto(n) + _Newsize, &nul);
+        Assign(Chars(n) + _Newsize, &nul);
     }
 
-    internal static unsafe void cuy(std.dg* n)
+    internal static unsafe void ThrowLengthError(std.dg* n)
     {
         throw new ArgumentException("string too long");
     }
 
-    internal static unsafe void cuz(std.dg* n)
+    internal static unsafe void ThrowOutOfRange(std.dg* n)
     {
         throw new ArgumentOutOfRangeException(null, "invalid string position");
     }
 
-    internal static unsafe void cvd(std.di* n)
+    internal static unsafe void ThrowOutOfRange(std.di* n)
     {
         throw new ArgumentOutOfRangeException(null, "invalid string position");
     }
 
-    internal static unsafe std.dg* ctc(std.dg* n, sbyte* _Ptr)
+    internal static unsafe std.dg* Append(std.dg* n, sbyte* _Ptr)
     {
-        uint _Count = clz(_Ptr);
+        uint _Count = Length(_Ptr);
         std.dg* result;
         // Text that lies inside n is appended from n itself, by offset, since growing may move it.
         if (Inside(n, _Ptr))
         {
-            result = ctc(n, n, (uint)(_Ptr - ctf(n)), _Count);
+            result = Append(n, n, (uint)(_Ptr - Chars(n)), _Count);
             return result;
         }
-        if ((uint)((int)bgk - *(int*)((byte*)n + 20)) <= _Count)
+        if ((uint)((int)NoPosition - *(int*)((byte*)n + 20)) <= _Count)
         {
-            cuy(n);
+            ThrowLengthError(n);
         }
         uint num = (uint)(*(int*)((byte*)n + 20)) + _Count;
         if (0u < _Count && Grow(n, num, false))
         {
-            cma(ctf(n) + *(int*)((byte*)n + 20), _Ptr, _Count);
-            cuv(n, num);
+            Copy(Chars(n) + *(int*)((byte*)n + 20), _Ptr, _Count);
+            SetSize(n, num);
         }
         result = n;
         return result;
@@ -63,94 +63,94 @@ internal partial class Module1
     /// Moves _Right into n: n takes _Right's bytes or its outside block, and _Right is left empty
     /// and inline.
     /// </summary>
-    internal static unsafe std.dg* ctb(std.dg* n, std.dg* _Right)
+    internal static unsafe std.dg* Move(std.dg* n, std.dg* _Right)
     {
         if (n != _Right)
         {
             std.fa left;
             std.fa right;
-            if (AreNotEqual(ctd(n, &left), ctd(_Right, &right)) && 16u <= (uint)(*(int*)((byte*)_Right + 24)))
+            if (AreNotEqual(GetAllocator(n, &left), GetAllocator(_Right, &right)) && 16u <= (uint)(*(int*)((byte*)_Right + 24)))
             {
-                eja(n, _Right);
+                Assign(n, _Right);
             }
             else
             {
-                cte(n, true, 0u);
+                Tidy(n, true, 0u);
                 if (16u <= (uint)(*(int*)((byte*)_Right + 24)))
                 {
                     *(int*)((byte*)n + 4) = *(int*)((byte*)_Right + 4);
                 }
                 else
                 {
-                    cma((sbyte*)((byte*)n + 4), (sbyte*)((byte*)_Right + 4), (uint)(*(int*)((byte*)_Right + 20) + 1));
+                    Copy((sbyte*)((byte*)n + 4), (sbyte*)((byte*)_Right + 4), (uint)(*(int*)((byte*)_Right + 20) + 1));
                 }
                 *(int*)((byte*)n + 20) = *(int*)((byte*)_Right + 20);
                 *(int*)((byte*)n + 24) = *(int*)((byte*)_Right + 24);
-                cte(_Right, false, 0u);
+                Tidy(_Right, false, 0u);
             }
         }
         std.dg* result = n;
         return result;
     }
 
-    internal static unsafe sbyte* cwv(uint _Count, int p)
+    internal static unsafe sbyte* AllocateBytes(uint _Count, int p)
     {
         sbyte* result = (sbyte*)@new(_Count);
         return result;
     }
 
-    internal static unsafe void crr(std.dj* n)
+    internal static unsafe void Tidy(std.dj* n)
     {
-        ctu((std.en*)n);
+        Tidy((std.en*)n);
     }
 
-    internal static unsafe void dxx(std.dm* n, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void SetGetArea(std.dm* n, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((byte*)n + 4) = (int)_First;
         *(int*)((byte*)n + 8) = (int)_Next;
         *(int*)((byte*)n + 12) = (int)_Last;
     }
 
-    internal static unsafe void dxy(std.dm* n, sbyte* _First, sbyte* _Last)
+    internal static unsafe void SetPutArea(std.dm* n, sbyte* _First, sbyte* _Last)
     {
-        dxy(n, _First, _First, _Last);
+        SetPutArea(n, _First, _First, _Last);
     }
 
-    internal static unsafe sbyte* dzk(std.dm* n)
+    internal static unsafe sbyte* GetAreaFirst(std.dm* n)
     {
         sbyte* result = (sbyte*)(*(int*)((byte*)n + 4));
         return result;
     }
 
-    internal static unsafe sbyte* dxw(std.dm* n)
+    internal static unsafe sbyte* GetAreaLast(std.dm* n)
     {
         sbyte* result = (sbyte*)(*(int*)((byte*)n + 12));
         return result;
     }
 
-    internal static unsafe sbyte* dxv(std.dm* n)
+    internal static unsafe sbyte* PutAreaNext(std.dm* n)
     {
         sbyte* result = (sbyte*)(*(int*)((byte*)n + 20));
         return result;
     }
 
-    internal static unsafe sbyte* dzl(std.dm* n)
+    internal static unsafe sbyte* PutAreaLast(std.dm* n)
     {
         sbyte* result = (sbyte*)(*(int*)((byte*)n + 24));
         return result;
     }
 
-    internal static unsafe void dxz(std.el* n)
+    internal static unsafe void DestroyStreamBuffer(std.el* n)
     {
         std.locale* locale = (std.locale*)(*(int*)((byte*)n + 56));
         if (locale != null)
         {
-            cmy(locale);
+            DestroyLocale(locale);
             delete((void*)locale);
         }
     }
 
-    internal static unsafe std.locale.facet* dvw(int n)
+    internal static unsafe std.locale.facet* ReleaseFacet(int n)
     {
         std.locale.facet* result = null;
         *(int*)((byte*)n + 4) -= 1;
@@ -161,20 +161,20 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void cwe(std.locale.facet* n)
+    internal static unsafe void DeleteFacet(std.locale.facet* n)
     {
         if (n != null)
         {
-            cmx(n);
+            DestroyFacet(n);
             delete((void*)n);
         }
     }
 
-    internal static unsafe void duy(std.locale.facet* n)
+    internal static unsafe void DestroyFacetBase(std.locale.facet* n)
     {
     }
 
-    internal static unsafe void eei(std.exception* n)
+    internal static unsafe void DestroyError(std.exception* n)
     {
         if (*((byte*)n + 8) != 0)
         {
@@ -188,7 +188,7 @@ internal partial class Module1
     /// Drops one use of the counter; the last use deletes the owned object and drops one weak
     /// count, and the last weak count deletes the counter.
     /// </summary>
-    internal static unsafe void dwk(boost.detail.shared_count* n)
+    internal static unsafe void Release(boost.detail.shared_count* n)
     {
         int counter = *(int*)n;
         if (counter != 0)
@@ -200,7 +200,7 @@ internal partial class Module1
                 *(int*)((byte*)counter + 8) -= 1;
                 if (*(int*)((byte*)counter + 8) == 0)
                 {
-                    dwj((boost.detail.sp_counted_base*)counter);
+                    DestroyCounter((boost.detail.sp_counted_base*)counter);
                     delete((void*)counter);
                 }
             }
@@ -210,12 +210,12 @@ internal partial class Module1
     /// <summary>
     /// n leaves the iterator list of its old proxy and goes first in the list of _Right's proxy.
     /// </summary>
-    internal static unsafe void cmh(std._Iterator_base12* n, std._Iterator_base12* _Right)
+    internal static unsafe void Adopt(std._Iterator_base12* n, std._Iterator_base12* _Right)
     {
         int proxy = *(int*)_Right;
         if (*(int*)n != proxy)
         {
-            cmi(n);
+            Orphan(n);
             if (proxy != 0)
             {
                 *(int*)((byte*)n + 4) = *(int*)((byte*)proxy + 4);
@@ -225,7 +225,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void cmi(std._Iterator_base12* n)
+    internal static unsafe void Orphan(std._Iterator_base12* n)
     {
         if (*(int*)n != 0)
         {
@@ -242,49 +242,49 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.dv* csz(std.dv* n, std.dv* p)
+    internal static unsafe std.dv* Assign(std.dv* n, std.dv* p)
     {
-        cta((std.dw*)n, (std.dw*)p);
+        Assign((std.dw*)n, (std.dw*)p);
         std.dv* result = n;
         return result;
     }
 
-    internal static unsafe std.eh* cqw(std.eh* n, std.eh* p)
+    internal static unsafe std.eh* Assign(std.eh* n, std.eh* p)
     {
-        cqx((std.ei*)n, (std.ei*)p);
+        Assign((std.ei*)n, (std.ei*)p);
         std.eh* result = n;
         return result;
     }
 
-    internal static unsafe std.fu* cum(std.fu* n, std.fu* p)
+    internal static unsafe std.fu* Assign(std.fu* n, std.fu* p)
     {
-        cur((std.fw*)n, (std.fw*)p);
+        Assign((std.fw*)n, (std.fw*)p);
         std.fu* result = n;
         return result;
     }
 
     internal static unsafe std.ft* cuq(std.ft* n, std.ft* p)
     {
-        cut((std.fv*)n, (std.fv*)p);
+        Assign((std.fv*)n, (std.fv*)p);
         std.ft* result = n;
         return result;
     }
 
-    internal static unsafe std.fc* csq(std.fc* n, std.fc* p)
+    internal static unsafe std.fc* Assign(std.fc* n, std.fc* p)
     {
-        csw((std.ff*)n, (std.ff*)p);
+        Assign((std.ff*)n, (std.ff*)p);
         *(int*)((byte*)n + 8) = *(int*)((byte*)p + 8);
         std.fc* result = n;
         return result;
     }
 
-    internal static unsafe boost.ez* csn(std.dt* n)
+    internal static unsafe boost.ez* GetPointer(std.dt* n)
     {
         boost.ez* result = (boost.ez*)(*(int*)((byte*)n + 8));
         return result;
     }
 
-    internal static unsafe void dym(std.es* n)
+    internal static unsafe void DestroyVector(std.es* n)
     {
         delete((void*)(*(int*)((byte*)n + 4)));
         *(int*)((byte*)n + 4) = 0;
@@ -292,24 +292,24 @@ internal partial class Module1
         *(int*)((byte*)n + 12) = 0;
     }
 
-    internal static unsafe void dyo(std.et* n)
+    internal static unsafe void DestroyVector(std.et* n)
     {
-        dym((std.es*)n);
+        DestroyVector((std.es*)n);
     }
 
-    internal static unsafe bool dyr(std.ed* n)
+    internal static unsafe bool IsEmpty(std.ed* n)
     {
         bool result = *(int*)((byte*)n + 4) == *(int*)((byte*)n + 8);
         return result;
     }
 
-    internal static unsafe uint dyw(std.ef* n)
+    internal static unsafe uint Size(std.ef* n)
     {
         uint result = (uint)((*(int*)((byte*)n + 8) - *(int*)((byte*)n + 4)) / 8);
         return result;
     }
 
-    internal static unsafe void cwk(short[] _Array, std.ed* n)
+    internal static unsafe void Fill(short[] _Array, std.ed* n)
     {
         std.fe allocator;
         short* first = Allocate(&allocator, (uint)_Array.Length);

@@ -5,7 +5,7 @@ using Agilent.MassSpectrometry.DataAnalysis;
 
 internal static partial class Module1
 {
-	internal static unsafe void cvc(std.di* str)
+	internal static unsafe void ThrowLengthError(std.di* str)
 	{
 		throw new ArgumentException("string too long");
 	}
@@ -14,32 +14,32 @@ internal static partial class Module1
 	/// Moves a narrow string to a new outside block of capacity newSize | 15, keeping its first
 	/// oldLength chars.
 	/// </summary>
-	internal static unsafe void cvu(std.dg* str, uint newSize, uint oldLength)
+	internal static unsafe void Reallocate(std.dg* str, uint newSize, uint oldLength)
 	{
 		uint capacity = newSize | 15u;
-		sbyte* block = ctk((std.fa*)((nint)str + 28), capacity + 1u);
-		cma(block, ctf(str), oldLength);
-		cte(str, true, 0u);
+		sbyte* block = Allocate((std.fa*)((nint)str + 28), capacity + 1u);
+		Copy(block, Chars(str), oldLength);
+		Tidy(str, true, 0u);
 		*(int*)((nint)str + 4) = (int)(nint)block;
 		*(int*)((nint)str + 24) = (int)capacity;
-		cuv(str, oldLength);
+		SetSize(str, oldLength);
 	}
 
-	internal static unsafe void cvw(std.di* str, uint newSize, uint oldLength)
+	internal static unsafe void Reallocate(std.di* str, uint newSize, uint oldLength)
 	{
 		uint capacity = newSize | 7u;
 		char* block = Allocate((std.fd*)((nint)str + 28), capacity + 1u);
-		clw(block, cto(str), oldLength);
-		ctn(str, true, 0u);
+		Copy(block, Chars(str), oldLength);
+		Tidy(str, true, 0u);
 		*(int*)((nint)str + 4) = (int)(nint)block;
 		*(int*)((nint)str + 24) = (int)capacity;
-		ctm(str, oldLength);
+		SetSize(str, oldLength);
 	}
 
 	/// <summary>
 	/// Refuses two string iterators that do not belong to one container.
 	/// </summary>
-	internal static unsafe void cvy(std.fc* left, std.fc* right)
+	internal static unsafe void CheckCompatible(std.fc* left, std.fc* right)
 	{
 		if (*(int*)left == 0 || *(int*)left != *(int*)right)
 		{
@@ -59,32 +59,32 @@ internal static partial class Module1
 		return @new(count * size);
 	}
 
-	internal static unsafe char* cxl(uint count, char* ptr)
+	internal static unsafe char* AllocateChars(uint count, char* ptr)
 	{
 		return (char*)AllocateElements(count, 2u);
 	}
 
-	internal static unsafe short* dcs(uint count, short* ptr)
+	internal static unsafe short* AllocateShorts(uint count, short* ptr)
 	{
 		return (short*)AllocateElements(count, 2u);
 	}
 
-	internal static unsafe std._Container_proxy* cxc(uint count, std._Container_proxy* ptr)
+	internal static unsafe std._Container_proxy* AllocateProxies(uint count, std._Container_proxy* ptr)
 	{
 		return (std._Container_proxy*)AllocateElements(count, (uint)sizeof(std._Container_proxy));
 	}
 
-	internal static unsafe std.fx._Node* cxg(uint count, std.fx._Node* ptr)
+	internal static unsafe std.fx._Node* AllocateTransitionNodes(uint count, std.fx._Node* ptr)
 	{
 		return (std.fx._Node*)AllocateElements(count, (uint)sizeof(std.fx._Node));
 	}
 
-	internal static unsafe std.fz._Node* cxk(uint count, std.fz._Node* ptr)
+	internal static unsafe std.fz._Node* AllocateNodes(uint count, std.fz._Node* ptr)
 	{
 		return (std.fz._Node*)AllocateElements(count, (uint)sizeof(std.fz._Node));
 	}
 
-	internal static unsafe void cyu(std.gb* allocator, std._Container_proxy* dest, std._Container_proxy* source)
+	internal static unsafe void Construct(std.gb* allocator, std._Container_proxy* dest, std._Container_proxy* source)
 	{
 		void* place = @new((uint)sizeof(std._Container_proxy), dest);
 		if (place != null)
@@ -93,28 +93,28 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe void dxy(std.dm* buffer, sbyte* first, sbyte* next, sbyte* last)
+	internal static unsafe void SetPutArea(std.dm* buffer, sbyte* first, sbyte* next, sbyte* last)
 	{
 		*(int*)((nint)buffer + 16) = (int)(nint)first;
 		*(int*)((nint)buffer + 20) = (int)(nint)next;
 		*(int*)((nint)buffer + 24) = (int)(nint)last;
 	}
 
-	internal static unsafe sbyte* dxt(std.dm* buffer)
+	internal static unsafe sbyte* GetAreaNext(std.dm* buffer)
 	{
 		return (sbyte*)(nint)(*(int*)((nint)buffer + 8));
 	}
 
-	internal static unsafe void det(boost.io.jh* buffer)
+	internal static unsafe void Tidy(boost.io.jh* buffer)
 	{
-		ctu((std.en*)buffer);
+		Tidy((std.en*)buffer);
 	}
 
 	/// <summary>
 	/// Orphans every iterator in the container's list: each loses its proxy word, and the list is
 	/// emptied.
 	/// </summary>
-	internal static unsafe void dvs(std._Container_base12* container)
+	internal static unsafe void OrphanAll(std._Container_base12* container)
 	{
 		int proxy = *(int*)container;
 		if (proxy != 0)
@@ -127,25 +127,25 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe std.jb* dej(std.jb* target, std.jb* source)
+	internal static unsafe std.jb* Assign(std.jb* target, std.jb* source)
 	{
 		Assign((std.jc*)target, (std.jc*)source);
 		return target;
 	}
 
-	internal static unsafe void dzw(std.du* iterator, int offset)
+	internal static unsafe void AddOffset(std.du* iterator, int offset)
 	{
 		*(int*)((nint)iterator + 8) += offset * sizeof(boost.ez);
 	}
 
-	internal static unsafe void del(short* left, short* right)
+	internal static unsafe void Swap(short* left, short* right)
 	{
 		short value = *left;
 		*left = *right;
 		*right = value;
 	}
 
-	internal static unsafe void dem(float* left, float* right)
+	internal static unsafe void Swap(float* left, float* right)
 	{
 		float value = *left;
 		*left = *right;
@@ -156,22 +156,22 @@ internal static partial class Module1
 	/// Writes [first, last) through dest, which appends each char to the string its word points
 	/// to, and stores the iterator after it in result.
 	/// </summary>
-	internal static unsafe void day(std.bg* result, sbyte* first, sbyte* last, std.bg dest)
+	internal static unsafe void CopyRange(std.bg* result, sbyte* first, sbyte* last, std.bg dest)
 	{
 		std.dg* str = (std.dg*)(nint)(*(int*)&dest);
 		for (; first != last; first++)
 		{
-			uint size = crl(str);
+			uint size = Length(str);
 			if (Grow(str, size + 1u, false))
 			{
-				cmc(ctf(str) + size, first);
-				cuv(str, size + 1u);
+				Assign(Chars(str) + size, first);
+				SetSize(str, size + 1u);
 			}
 		}
 		*result = dest;
 	}
 
-	internal static unsafe void daa(boost.algorithm.hi* holder)
+	internal static unsafe void DestroyHolder(boost.algorithm.hi* holder)
 	{
 		if (8u < *(uint*)((nint)holder + 8))
 		{
@@ -182,143 +182,143 @@ internal static partial class Module1
 	/// <summary>
 	/// Copies the character set of source: up to 8 chars inline, more into a new block.
 	/// </summary>
-	internal static unsafe void ebw(boost.algorithm.hi* target, boost.algorithm.hi* source)
+	internal static unsafe void Assign(boost.algorithm.hi* target, boost.algorithm.hi* source)
 	{
 		uint count = *(uint*)((nint)source + 8);
 		*(uint*)((nint)target + 8) = count;
 		if (count <= 8u)
 		{
-			cma((sbyte*)target, (sbyte*)source, count);
+			Copy((sbyte*)target, (sbyte*)source, count);
 		}
 		else
 		{
-			sbyte* block = cwv(count, 0);
-			cma(block, (sbyte*)(nint)(*(int*)source), count);
+			sbyte* block = AllocateBytes(count, 0);
+			Copy(block, (sbyte*)(nint)(*(int*)source), count);
 			*(int*)target = (int)(nint)block;
 		}
 	}
 
-	internal static unsafe IBDASpecData diu(nj* slot)
+	internal static unsafe IBDASpecData GetTarget(nj* slot)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)slot);
 		return (IBDASpecData)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe void dwj(boost.detail.sp_counted_base* counter)
+	internal static unsafe void DestroyCounter(boost.detail.sp_counted_base* counter)
 	{
 	}
 
-	internal static unsafe void dwe(boost.exception_detail.clone_base* error)
+	internal static unsafe void DestroyCloneBase(boost.exception_detail.clone_base* error)
 	{
 	}
 
-	internal static unsafe void eax(boost.date_time.gz* error)
+	internal static unsafe void DestroyDateError(boost.date_time.gz* error)
 	{
-		cmt((std.out_of_range*)error);
+		DestroyError((std.out_of_range*)error);
 	}
 
-	internal static unsafe void eaq(boost.exception_detail.gf* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gf* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void eas(boost.exception_detail.gh* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gh* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void eau(boost.exception_detail.gj* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gj* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void eaw(boost.exception_detail.gl* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gl* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void eaz(boost.exception_detail.gn* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gn* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebb(boost.exception_detail.gp* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gp* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebd(boost.exception_detail.gr* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gr* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebf(boost.exception_detail.gt* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gt* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebh(boost.exception_detail.gv* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gv* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebj(boost.exception_detail.gx* error)
+	internal static unsafe void DestroyError(boost.exception_detail.gx* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ebz(boost.exception_detail.hk* error)
+	internal static unsafe void DestroyError(boost.exception_detail.hk* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ecb(boost.exception_detail.hm* error)
+	internal static unsafe void DestroyError(boost.exception_detail.hm* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ecd(boost.exception_detail.ho* error)
+	internal static unsafe void DestroyError(boost.exception_detail.ho* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ecf(boost.exception_detail.hq* error)
+	internal static unsafe void DestroyError(boost.exception_detail.hq* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ech(boost.exception_detail.hs* error)
+	internal static unsafe void DestroyError(boost.exception_detail.hs* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void eco(boost.exception_detail.hz* error)
+	internal static unsafe void DestroyError(boost.exception_detail.hz* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ecq(boost.exception_detail.ib* error)
+	internal static unsafe void DestroyError(boost.exception_detail.ib* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void ecu(boost.exception_detail.ij* error)
+	internal static unsafe void DestroyError(boost.exception_detail.ij* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void edf(boost.exception_detail.ir* error)
+	internal static unsafe void DestroyError(boost.exception_detail.ir* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void edi(boost.exception_detail.iy* error)
+	internal static unsafe void DestroyError(boost.exception_detail.iy* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 
-	internal static unsafe void edu(boost.exception_detail.jf* error)
+	internal static unsafe void DestroyError(boost.exception_detail.jf* error)
 	{
-		eei((std.exception*)error);
+		DestroyError((std.exception*)error);
 	}
 }

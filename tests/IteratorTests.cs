@@ -53,7 +53,7 @@ public unsafe class IteratorTests
         Native.SetWord(first, 8, 1234);
 
         std.fb* copy = Native.New<std.fb>();
-        Module1.cuh(copy, first);
+        Module1.Assign(copy, first);
         Assert.Equal((int)proxy, Native.Word(copy, 0));
         Assert.Equal((int)copy, Native.Word(proxy, 4));
         Assert.Equal((int)first, Native.Word(copy, 4));
@@ -61,7 +61,7 @@ public unsafe class IteratorTests
         std.hc* other = Native.New<std.hc>();
         Module1.Assign((std.he*)other, (std.he*)copy);
 
-        Module1.csp(copy);
+        Module1.DestroyIterator(copy);
         Assert.Equal(0, Native.Word(copy, 0));
         Assert.Equal((int)other, Native.Word(proxy, 4));
         Assert.Equal((int)first, Native.Word(other, 4));
@@ -97,9 +97,9 @@ public unsafe class IteratorTests
     {
         std.ds* iterator = Native.New<std.ds>();
         Native.SetWord(iterator, 8, 0x1000);
-        Module1.cty(iterator, 3);
-        Assert.True(Module1.cso((std.dt*)iterator) == (boost.ez*)0x1000 + 3);
-        Module1.coc(iterator);
+        Module1.AddOffset(iterator, 3);
+        Assert.True(Module1.Dereference((std.dt*)iterator) == (boost.ez*)0x1000 + 3);
+        Module1.DestroyIterator(iterator);
     }
 
     [Fact]
@@ -131,7 +131,7 @@ public unsafe class IteratorTests
         Native.SetWord(vector, 4, (int)storage);
         Native.SetWord(vector, 8, (int)storage + 64);
         Native.SetWord(vector, 12, (int)storage + 96);
-        Module1.coa(vector);
+        Module1.DestroyVector(vector);
         Assert.True(Native.Released(storage, 96));
         Assert.Equal(0, Native.Word(vector, 4) | Native.Word(vector, 8) | Native.Word(vector, 12));
     }

@@ -18,43 +18,43 @@ public unsafe class MidacTests
         eq* reader = Native.New<eq>();
         var first = new MidacImsReader();
         var second = new MidacImsReader();
-        Module1.cru(reader, first);
-        Assert.Same(first, Module1.cry(reader));
-        Module1.crw(reader, second);
-        Assert.Same(second, Module1.crx(reader));
-        Module1.crv(reader);
+        Module1.InitHandle(reader, first);
+        Assert.Same(first, Module1.GetTarget(reader));
+        Module1.SetTarget(reader, second);
+        Assert.Same(second, Module1.GetTarget(reader));
+        Module1.FreeHandle(reader);
         Assert.Equal(0, *(int*)reader);
-        Module1.cru(reader);
-        Assert.Null(Module1.crx(reader));
-        Module1.crv(reader);
+        Module1.InitHandle(reader);
+        Assert.Null(Module1.GetTarget(reader));
+        Module1.FreeHandle(reader);
         er* other = Native.New<er>();
-        Module1.crz(other);
-        Module1.csa(other);
+        Module1.InitHandle(other);
+        Module1.FreeHandle(other);
         Assert.Equal(0, *(int*)other);
 
         eu* frameInfo = Native.New<eu>();
         var info = new FrameInfo();
-        Module1.csb(frameInfo);
-        Module1.csd(frameInfo, info);
-        Assert.Same(info, Module1.cse(frameInfo));
-        Module1.csc(frameInfo);
-        Module1.csb(frameInfo, info);
-        Assert.Same(info, Module1.cse(frameInfo));
-        Module1.csc(frameInfo);
+        Module1.InitHandle(frameInfo);
+        Module1.SetTarget(frameInfo, info);
+        Assert.Same(info, Module1.GetTarget(frameInfo));
+        Module1.FreeHandle(frameInfo);
+        Module1.InitHandle(frameInfo, info);
+        Assert.Same(info, Module1.GetTarget(frameInfo));
+        Module1.FreeHandle(frameInfo);
 
         ev* details = Native.New<ev>();
         var spec = new DetailsSpec();
-        Module1.csf(details, spec);
-        Assert.Same(spec, Module1.csh(details));
-        Module1.csg(details);
+        Module1.InitHandle(details, spec);
+        Assert.Same(spec, Module1.GetTarget(details));
+        Module1.FreeHandle(details);
         Assert.Equal(0, *(int*)details);
 
         ew* data = Native.New<ew>();
         var specData = new SpecData();
-        Module1.csi(data);
-        Module1.csk(data, specData);
-        Assert.Same(specData, Module1.csl(data));
-        Module1.csj(data);
+        Module1.InitHandle(data);
+        Module1.SetTarget(data, specData);
+        Assert.Same(specData, Module1.GetTarget(data));
+        Module1.FreeHandle(data);
         Assert.Equal(0, *(int*)data);
     }
 
@@ -65,18 +65,18 @@ public unsafe class MidacTests
         Native.SetWord(frame, 4, 1);
         Native.SetWord(frame, 8, 250);
         eq* slot = (eq*)((byte*)frame + 12);
-        Module1.cru(slot, new MidacImsReader(new[] { 3, 3 }, new[] { 0, 9, 0, 4, 2 }));
-        std.ed* bins = Module1.cqh(frame);
+        Module1.InitHandle(slot, new MidacImsReader(new[] { 3, 3 }, new[] { 0, 9, 0, 4, 2 }));
+        std.ed* bins = Module1.GetNonEmptyDriftBins(frame);
         short* bin = (short*)Native.Word(bins, 4);
         Assert.Equal(3, (Native.Word(bins, 8) - (int)bin) / 2);
         Assert.Equal(new short[] { 1, 3, 4 }, new[] { bin[0], bin[1], bin[2] });
 
-        Module1.crw(slot, new MidacImsReader(new[] { 1 }, new[] { 1 }));
-        Assert.True(Module1.cqh(frame) == bins);
+        Module1.SetTarget(slot, new MidacImsReader(new[] { 1 }, new[] { 1 }));
+        Assert.True(Module1.GetNonEmptyDriftBins(frame) == bins);
         Assert.Equal((int)bin, Native.Word(bins, 4));
-        Assert.Equal(1, Module1.cqd(frame));
+        Assert.Equal(1, Module1.GetFrameIndex(frame));
         Assert.Equal(250, Module1.cqg(frame));
-        Module1.crv(slot);
+        Module1.FreeHandle(slot);
     }
 
     [Fact]
@@ -90,8 +90,8 @@ public unsafe class MidacTests
         Native.SetWord(scan, 80, 42);
         Native.SetWord(scan, 88, 0x2000);
         Native.SetWord(scan, 92, 0x2000 + 5 * sizeof(double));
-        Assert.Equal(2, (int)Module1.cqp(scan));
-        Assert.Equal(7, (int)Module1.cqq(scan));
+        Assert.Equal(2, (int)Module1.GetMSStorageMode(scan));
+        Assert.Equal(7, (int)Module1.GetDeviceType(scan));
         Assert.Equal(12.5, Module1.cqy(scan));
         Assert.Equal(1034.25, Module1.cqz(scan));
         Assert.Equal(42, Module1.cra(scan));
@@ -108,7 +108,7 @@ public unsafe class MidacTests
         *((byte*)data + 120) = 1;
         Assert.True(Module1.coq(data));
         Assert.True(Module1.cor(data));
-        Assert.Equal(default(DeviceType), Module1.coj(data));
+        Assert.Equal(default(DeviceType), Module1.GetDeviceType(data));
         Assert.True((byte*)Module1.coy(data) == (byte*)data + 16);
         Assert.True((byte*)Module1.coz(data) == (byte*)data + 32);
         Assert.True((byte*)Module1.cpa(data) == (byte*)data + 48);

@@ -35,28 +35,28 @@ internal static unsafe class Native
     internal static std.dg* String(string text)
     {
         std.dg* str = New<std.dg>();
-        Module1.cte(str, false, 0u);
+        Module1.Tidy(str, false, 0u);
         fixed (byte* bytes = Encoding.UTF8.GetBytes(text + "\0"))
         {
-            Module1.crh(str, (sbyte*)bytes);
+            Module1.AddAssign(str, (sbyte*)bytes);
         }
         return str;
     }
 
-    internal static string Text(std.dg* str) => Module1.cnq(str, true);
+    internal static string Text(std.dg* str) => Module1.ToManagedString(str, true);
 
     internal static std.di* Wide(string text)
     {
         std.di* str = New<std.di>();
-        Module1.ctn(str, false, 0u);
+        Module1.Tidy(str, false, 0u);
         fixed (char* chars = text)
         {
             Module1.Grow(str, (uint)text.Length, false);
-            Module1.clw(Module1.cto(str), chars, (uint)text.Length);
-            Module1.ctm(str, (uint)text.Length);
+            Module1.Copy(Module1.Chars(str), chars, (uint)text.Length);
+            Module1.SetSize(str, (uint)text.Length);
         }
         return str;
     }
 
-    internal static string Text(std.di* str) => new string(Module1.cto(str), 0, (int)Module1.crp(str));
+    internal static string Text(std.di* str) => new string(Module1.Chars(str), 0, (int)Module1.Size(str));
 }

@@ -20,17 +20,17 @@ public unsafe class TeardownTests
         {
             Module1.InitBuffer(buffer, (sbyte*)bytes, 7u, 0);
         }
-        sbyte* data = Module1.dzk((std.dm*)buffer);
+        sbyte* data = Module1.GetAreaFirst((std.dm*)buffer);
         Assert.Equal("scan 17", new string(data, 0, 7));
-        Assert.True(data == Module1.dxt((std.dm*)buffer));
-        Assert.True(data + 7 == Module1.dxw((std.dm*)buffer));
-        Assert.True(data == Module1.dxv((std.dm*)buffer));
-        Assert.True(data + 7 == Module1.dzl((std.dm*)buffer));
+        Assert.True(data == Module1.GetAreaNext((std.dm*)buffer));
+        Assert.True(data + 7 == Module1.GetAreaLast((std.dm*)buffer));
+        Assert.True(data == Module1.PutAreaNext((std.dm*)buffer));
+        Assert.True(data + 7 == Module1.PutAreaLast((std.dm*)buffer));
         Assert.Equal(1, Native.Word(buffer, 64));
-        Module1.ctu(buffer);
-        Module1.ctu(buffer);
+        Module1.Tidy(buffer);
+        Module1.Tidy(buffer);
         Assert.True(Native.Released(data, 7));
-        Assert.True(Module1.dzk((std.dm*)buffer) == null && Module1.dzl((std.dm*)buffer) == null);
+        Assert.True(Module1.GetAreaFirst((std.dm*)buffer) == null && Module1.PutAreaLast((std.dm*)buffer) == null);
         Assert.Equal(0, Native.Word(buffer, 60));
     }
 
@@ -41,15 +41,15 @@ public unsafe class TeardownTests
         fixed (byte* bytes = Encoding.ASCII.GetBytes("abc"))
         {
             Module1.InitBuffer(buffer, (sbyte*)bytes, 3u, 4 | 16);
-            sbyte* data = Module1.dzk((std.dm*)buffer);
-            Assert.True(Module1.dxt((std.dm*)buffer) == null);
-            Assert.True(data + 3 == Module1.dxv((std.dm*)buffer));
-            Module1.ctu(buffer);
+            sbyte* data = Module1.GetAreaFirst((std.dm*)buffer);
+            Assert.True(Module1.GetAreaNext((std.dm*)buffer) == null);
+            Assert.True(data + 3 == Module1.PutAreaNext((std.dm*)buffer));
+            Module1.Tidy(buffer);
             Assert.True(Native.Released(data, 3));
 
             Module1.InitBuffer(buffer, (sbyte*)bytes, 3u, 4 | 2);
             Assert.Equal(6, Native.Word(buffer, 64));
-            Assert.True(Module1.dzk((std.dm*)buffer) == null && Module1.dxv((std.dm*)buffer) == null);
+            Assert.True(Module1.GetAreaFirst((std.dm*)buffer) == null && Module1.PutAreaNext((std.dm*)buffer) == null);
         }
     }
 
@@ -72,13 +72,13 @@ public unsafe class TeardownTests
                 Module1.InitBuffer((std.en*)buffer, (sbyte*)bytes, 20u, 0);
             }
         }
-        sbyte* data = Module1.dzk((std.dm*)buffers[0]);
-        Module1.cnf((std.dj*)stream);
+        sbyte* data = Module1.GetAreaFirst((std.dm*)buffers[0]);
+        Module1.DestroyStringStream((std.dj*)stream);
         Assert.True(Native.Released(data, 20));
         Assert.Equal(1, Native.Word(facet, 4));
         Assert.False(Native.Released(facet, 32));
         Module1.DestroyStringBuffer((boost.io.jh*)other);
-        Assert.True(Module1.dzk((std.dm*)buffers[1]) == null);
+        Assert.True(Module1.GetAreaFirst((std.dm*)buffers[1]) == null);
         Assert.True(Native.Released(facet, 32));
     }
 
@@ -89,13 +89,13 @@ public unsafe class TeardownTests
         std.exception* error = Native.New<std.exception>();
         Native.SetWord(error, 4, (int)owned);
         *((byte*)error + 8) = 1;
-        Module1.cmq((std.invalid_argument*)error);
+        Module1.DestroyError((std.invalid_argument*)error);
         Assert.Equal(0, Native.Word(error, 4));
         Assert.True(Native.Released(owned, 40));
 
         byte* shared = Native.New(40);
         Native.SetWord(error, 4, (int)shared);
-        Module1.cnd((std.ios_base.failure*)error);
+        Module1.DestroyError((std.ios_base.failure*)error);
         Assert.Equal(0, Native.Word(error, 4));
         Assert.False(Native.Released(shared, 40));
 
@@ -129,13 +129,13 @@ public unsafe class TeardownTests
         Native.SetWord(first, 4, (int)counter);
         Native.SetWord(second, 4, (int)counter);
 
-        Module1.cou(first);
+        Module1.DestroySharedPointer(first);
         Assert.Equal(1, Native.Word(counter, 4));
         Assert.False(Native.Released(owned, 24));
         Module1.DestroySharedPointer((boost.ji*)second);
         Assert.True(Native.Released(owned, 24));
         Assert.True(Native.Released(counter, sizeof(boost.detail.sp_counted_base)));
-        Module1.cpd(Native.New<boost.eb>());
+        Module1.DestroySharedPointer(Native.New<boost.eb>());
     }
 
     [Fact]
