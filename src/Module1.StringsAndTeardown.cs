@@ -38,12 +38,10 @@ internal partial class Module1
     internal static unsafe std.dg* Append(std.dg* n, sbyte* _Ptr)
     {
         uint _Count = Length(_Ptr);
-        std.dg* result;
         // Text that lies inside n is appended from n itself, by offset, since growing may move it.
         if (Inside(n, _Ptr))
         {
-            result = Append(n, n, (uint)(_Ptr - Chars(n)), _Count);
-            return result;
+            return Append(n, n, (uint)(_Ptr - Chars(n)), _Count);
         }
         if ((uint)((int)NoPosition - *(int*)((byte*)n + 20)) <= _Count)
         {
@@ -55,8 +53,7 @@ internal partial class Module1
             Copy(Chars(n) + *(int*)((byte*)n + 20), _Ptr, _Count);
             SetSize(n, num);
         }
-        result = n;
-        return result;
+        return n;
     }
 
     /// <summary>
@@ -89,14 +86,12 @@ internal partial class Module1
                 Tidy(_Right, false, 0u);
             }
         }
-        std.dg* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe sbyte* AllocateBytes(uint _Count, int p)
     {
-        sbyte* result = (sbyte*)@new(_Count);
-        return result;
+        return (sbyte*)@new(_Count);
     }
 
     internal static unsafe void Tidy(std.dj* n)
@@ -118,26 +113,22 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetAreaFirst(std.dm* n)
     {
-        sbyte* result = (sbyte*)(*(int*)((byte*)n + 4));
-        return result;
+        return (sbyte*)(*(int*)((byte*)n + 4));
     }
 
     internal static unsafe sbyte* GetAreaLast(std.dm* n)
     {
-        sbyte* result = (sbyte*)(*(int*)((byte*)n + 12));
-        return result;
+        return (sbyte*)(*(int*)((byte*)n + 12));
     }
 
     internal static unsafe sbyte* PutAreaNext(std.dm* n)
     {
-        sbyte* result = (sbyte*)(*(int*)((byte*)n + 20));
-        return result;
+        return (sbyte*)(*(int*)((byte*)n + 20));
     }
 
     internal static unsafe sbyte* PutAreaLast(std.dm* n)
     {
-        sbyte* result = (sbyte*)(*(int*)((byte*)n + 24));
-        return result;
+        return (sbyte*)(*(int*)((byte*)n + 24));
     }
 
     internal static unsafe void DestroyStreamBuffer(std.el* n)
@@ -152,13 +143,8 @@ internal partial class Module1
 
     internal static unsafe std.locale.facet* ReleaseFacet(int n)
     {
-        std.locale.facet* result = null;
         *(int*)((byte*)n + 4) -= 1;
-        if (*(int*)((byte*)n + 4) == 0)
-        {
-            result = (std.locale.facet*)n;
-        }
-        return result;
+        return *(int*)((byte*)n + 4) == 0 ? (std.locale.facet*)n : null;
     }
 
     internal static unsafe void DeleteFacet(std.locale.facet* n)
@@ -245,43 +231,37 @@ internal partial class Module1
     internal static unsafe std.dv* Assign(std.dv* n, std.dv* p)
     {
         Assign((std.dw*)n, (std.dw*)p);
-        std.dv* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.eh* Assign(std.eh* n, std.eh* p)
     {
         Assign((std.ei*)n, (std.ei*)p);
-        std.eh* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.fu* Assign(std.fu* n, std.fu* p)
     {
         Assign((std.fw*)n, (std.fw*)p);
-        std.fu* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.ft* cuq(std.ft* n, std.ft* p)
     {
         Assign((std.fv*)n, (std.fv*)p);
-        std.ft* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.fc* Assign(std.fc* n, std.fc* p)
     {
         Assign((std.ff*)n, (std.ff*)p);
         *(int*)((byte*)n + 8) = *(int*)((byte*)p + 8);
-        std.fc* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe boost.ez* GetPointer(std.dt* n)
     {
-        boost.ez* result = (boost.ez*)(*(int*)((byte*)n + 8));
-        return result;
+        return (boost.ez*)(*(int*)((byte*)n + 8));
     }
 
     internal static unsafe void DestroyVector(std.es* n)
@@ -299,14 +279,12 @@ internal partial class Module1
 
     internal static unsafe bool IsEmpty(std.ed* n)
     {
-        bool result = *(int*)((byte*)n + 4) == *(int*)((byte*)n + 8);
-        return result;
+        return *(int*)((byte*)n + 4) == *(int*)((byte*)n + 8);
     }
 
     internal static unsafe uint Size(std.ef* n)
     {
-        uint result = (uint)((*(int*)((byte*)n + 8) - *(int*)((byte*)n + 4)) / 8);
-        return result;
+        return (uint)((*(int*)((byte*)n + 8) - *(int*)((byte*)n + 4)) / 8);
     }
 
     internal static unsafe void Fill(short[] _Array, std.ed* n)

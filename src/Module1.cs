@@ -13,8 +13,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* @new(uint size, void* _Where)
     {
-        void* result = _Where;
-        return result;
+        return _Where;
     }
 
     internal static unsafe void delete(void* n, void* p)
@@ -25,33 +24,28 @@ internal partial class Module1
     {
         // The count is in characters and memcpy takes bytes, so 5 characters copy 10 bytes. The
         // ranges must not overlap.
-        char* result = (char*)(memcpy((void*)_S1, (void*)_S2, ((uint)(_N * 2u))));
-        return result;
+        return (char*)memcpy(_S1, _S2, _N * 2u);
     }
 
     internal static unsafe char* wmemmove(char* _S1, char* _S2, uint _N)
     {
         // memmove is used so overlapping ranges are copied correctly.
-        char* result = (char*)(memmove((void*)_S1, (void*)_S2, ((uint)(_N * 2u))));
-        return result;
+        return (char*)memmove(_S1, _S2, _N * 2u);
     }
 
     internal static unsafe uint Length(char* _First)
     {
-        uint result = wcslen(_First);
-        return result;
+        return wcslen(_First);
     }
 
     internal static unsafe char* Copy(char* _First1, char* _First2, uint _Count)
     {
-        char* result = wmemcpy(_First1, _First2, _Count);
-        return result;
+        return wmemcpy(_First1, _First2, _Count);
     }
 
     internal static unsafe char* Move(char* _First1, char* _First2, uint _Count)
     {
-        char* result = wmemmove(_First1, _First2, _Count);
-        return result;
+        return wmemmove(_First1, _First2, _Count);
     }
 
     internal static unsafe void Assign(char* _Left, char* _Right)
@@ -61,20 +55,17 @@ internal partial class Module1
 
     internal static unsafe uint Length(sbyte* _First)
     {
-        uint result = strlen(_First);
-        return result;
+        return strlen(_First);
     }
 
     internal static unsafe sbyte* Copy(sbyte* _First1, sbyte* _First2, uint _Count)
     {
-        sbyte* result = (sbyte*)(memcpy((void*)_First1, (void*)_First2, _Count));
-        return result;
+        return (sbyte*)memcpy(_First1, _First2, _Count);
     }
 
     internal static unsafe sbyte* Move(sbyte* _First1, sbyte* _First2, uint _Count)
     {
-        sbyte* result = (sbyte*)(memmove((void*)_First1, (void*)_First2, _Count));
-        return result;
+        return (sbyte*)memmove(_First1, _First2, _Count);
     }
 
     internal static unsafe void Assign(sbyte* _Left, sbyte* _Right)
@@ -84,30 +75,26 @@ internal partial class Module1
 
     internal static unsafe bool AreEqual(int* _Left, int* _Right)
     {
-        bool result = ((*_Left == *_Right) ? 1 : 0) != 0;
-        return result;
+        return *_Left == *_Right;
     }
 
     internal static int EndOfFile()
     {
-        int result = -1;
-        return result;
+        return -1;
     }
 
     internal static unsafe std._Container_proxy* InitProxy(std._Container_proxy* n)
     {
         *(int*)n = 0;
         *(int*)((byte*)n + 4) = 0;
-        std._Container_proxy* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std._Iterator_base12* InitIterator(std._Iterator_base12* n)
     {
         *(int*)n = 0;
         *(int*)((byte*)n + 4) = 0;
-        std._Iterator_base12* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std._Iterator_base12* InitIterator(std._Iterator_base12* n, std._Iterator_base12* _Right)
@@ -117,8 +104,7 @@ internal partial class Module1
         // Both words are zeroed before Adopt runs, so it starts from an empty object rather than
         // leftover memory.
         Adopt(n, _Right);
-        std._Iterator_base12* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyError(std.logic_error* n)
@@ -234,20 +220,17 @@ internal partial class Module1
 
     internal static unsafe DeviceType GetDeviceType(MidacDataImpl* n)
     {
-        DeviceType result = default(DeviceType);
-        return result;
+        return default(DeviceType);
     }
 
     internal static unsafe bool coq(MidacDataImpl* n)
     {
-        bool result = (*((byte*)n + 120) != 0);
-        return result;
+        return *((byte*)n + 120) != 0;
     }
 
     internal static unsafe bool cor(MidacDataImpl* n)
     {
-        bool result = true;
-        return result;
+        return true;
     }
 
     internal static unsafe void DestroySharedPointer(boost.dx* n)
@@ -262,32 +245,27 @@ internal partial class Module1
 
     internal static unsafe std.dp* cox(MidacDataImpl* n)
     {
-        std.dp* result = (std.dp*)((byte*)n + 80);
-        return result;
+        return (std.dp*)((byte*)n + 80);
     }
 
     internal static unsafe dz* coy(MidacDataImpl* n)
     {
-        dz* result = (dz*)((byte*)n + 16);
-        return result;
+        return (dz*)((byte*)n + 16);
     }
 
     internal static unsafe dz* coz(MidacDataImpl* n)
     {
-        dz* result = (dz*)((byte*)n + 32);
-        return result;
+        return (dz*)((byte*)n + 32);
     }
 
     internal static unsafe ea* cpa(MidacDataImpl* n)
     {
-        ea* result = (ea*)((byte*)n + 48);
-        return result;
+        return (ea*)((byte*)n + 48);
     }
 
     internal static unsafe ea* cpb(MidacDataImpl* n)
     {
-        ea* result = (ea*)((byte*)n + 64);
-        return result;
+        return (ea*)((byte*)n + 64);
     }
 
     internal static unsafe void DestroySharedPointer(boost.eb* n)
@@ -302,38 +280,32 @@ internal partial class Module1
 
     internal static unsafe double cpo(MidacScanRecord* n)
     {
-        double result = 0.0;
-        return result;
+        return 0.0;
     }
 
     internal static unsafe bool cpw(MidacScanRecord* n)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     internal static unsafe bool cpx(MidacScanRecord* n)
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     internal static unsafe bool cpy(MidacScanRecord* n)
     {
-        bool result = true;
-        return result;
+        return true;
     }
 
     internal static unsafe int GetFrameIndex(FrameImpl* n)
     {
-        int result = *(int*)((byte*)n + 4);
-        return result;
+        return *(int*)((byte*)n + 4);
     }
 
     internal static unsafe int cqg(FrameImpl* n)
     {
-        int result = *(int*)((byte*)n + 8);
-        return result;
+        return *(int*)((byte*)n + 8);
     }
 
     internal static unsafe std.ed* GetNonEmptyDriftBins(FrameImpl* n)
@@ -346,8 +318,7 @@ internal partial class Module1
             // 10.
             Fill(GetTarget((eq*)((byte*)n + 12)).NonEmptyDriftBins(*(int*)((byte*)n + 4) + 1), (std.ed*)((byte*)n + 24));
         }
-        std.ed* result = (std.ed*)((byte*)n + 24);
-        return result;
+        return (std.ed*)((byte*)n + 24);
     }
 
     internal static unsafe void DestroySharedPointer(boost.ee* n)
@@ -359,14 +330,12 @@ internal partial class Module1
     {
         // The raw integer is cast straight to the enum, so values without a named member pass
         // through unchanged.
-        MSStorageMode result = (MSStorageMode)(*(int*)((byte*)n + 4));
-        return result;
+        return (MSStorageMode)(*(int*)((byte*)n + 4));
     }
 
     internal static unsafe DeviceType GetDeviceType(DriftScanImpl* n)
     {
-        DeviceType result = (DeviceType)(*(int*)((byte*)n + 8));
-        return result;
+        return (DeviceType)(*(int*)((byte*)n + 8));
     }
 
     internal static unsafe void DestroyIterator(std.eg* n)
@@ -382,8 +351,7 @@ internal partial class Module1
     internal static unsafe std.eg* Assign(std.eg* n, std.eg* p)
     {
         Assign((std.eh*)n, (std.eh*)p);
-        std.eg* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.ei* n)
@@ -394,86 +362,72 @@ internal partial class Module1
     internal static unsafe std.ei* Assign(std.ei* n, std.ei* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.ei* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe double cqy(DriftScanImpl* n)
     {
-        double result = *(double*)((byte*)n + 64);
-        return result;
+        return *(double*)((byte*)n + 64);
     }
 
     internal static unsafe double cqz(DriftScanImpl* n)
     {
-        double result = *(double*)((byte*)n + 72);
-        return result;
+        return *(double*)((byte*)n + 72);
     }
 
     internal static unsafe int cra(DriftScanImpl* n)
     {
-        int result = *(int*)((byte*)n + 80);
-        return result;
+        return *(int*)((byte*)n + 80);
     }
 
     internal static unsafe int crb(DriftScanImpl* n)
     {
-        int result = (int)Size((std.ef*)((byte*)n + 84));
-        return result;
+        return (int)Size((std.ef*)((byte*)n + 84));
     }
 
     internal static unsafe std.ef* crc(DriftScanImpl* n)
     {
-        std.ef* result = (std.ef*)((byte*)n + 84);
-        return result;
+        return (std.ef*)((byte*)n + 84);
     }
 
     internal static unsafe std.ej* crd(DriftScanImpl* n)
     {
-        std.ej* result = (std.ej*)((byte*)n + 104);
-        return result;
+        return (std.ej*)((byte*)n + 104);
     }
 
     internal static unsafe std.dg* MoveAssign(std.dg* n, std.dg* _Right)
     {
-        std.dg* result = Move(n, Forward(_Right));
-        return result;
+        return Move(n, Forward(_Right));
     }
 
     internal static unsafe std.dg* AddAssign(std.dg* n, std.dg* _Right)
     {
-        std.dg* result = Append(n, _Right);
-        return result;
+        return Append(n, _Right);
     }
 
     internal static unsafe std.dg* AddAssign(std.dg* n, sbyte* _Ptr)
     {
-        std.dg* result = Append(n, _Ptr);
-        return result;
+        return Append(n, _Ptr);
     }
 
     internal static unsafe sbyte* CStr(std.dg* n)
     {
-        sbyte* result = Chars(n);
-        return result;
+        return Chars(n);
     }
 
     internal static unsafe uint Size(std.dg* n)
     {
-        uint result = (uint)(*(int*)((byte*)n + 20));
-        return result;
+        return *(uint*)((byte*)n + 20);
     }
 
     internal static unsafe uint Length(std.dg* n)
     {
-        uint result = (uint)(*(int*)((byte*)n + 20));
-        return result;
+        return *(uint*)((byte*)n + 20);
     }
 
     internal static unsafe uint Size(std.di* n)
     {
-        uint result = (uint)(*(int*)((byte*)n + 20));
-        return result;
+        return *(uint*)((byte*)n + 20);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -514,26 +468,22 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe eq* SetTarget(eq* n, Agilent.MassSpectrometry.MIDAC.IMidacImsReader t)
     {
-        eq* result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
         // Retargets the existing handle, with no allocation or free. The slot must already hold a
         // handle from InitHandle.
         gCHandle.Target = t;
-        result = n;
-        return result;
+        return n;
     }
 
     [System.Security.SecuritySafeCritical]
     internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacImsReader GetTarget(eq* n)
     {
-        Agilent.MassSpectrometry.MIDAC.IMidacImsReader result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
         // The target is null when the slot came from InitHandle(eq*) and was never retargeted, and the
         // cast then yields null.
-        result = (Agilent.MassSpectrometry.MIDAC.IMidacImsReader)(gCHandle.Target);
-        return result;
+        return (Agilent.MassSpectrometry.MIDAC.IMidacImsReader)gCHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
@@ -585,22 +535,18 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe eu* SetTarget(eu* n, Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo t)
     {
-        eu* result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
         gCHandle.Target = t;
-        result = n;
-        return result;
+        return n;
     }
 
     [System.Security.SecuritySafeCritical]
     internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo GetTarget(eu* n)
     {
-        Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        result = (Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo)(gCHandle.Target);
-        return result;
+        return (Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo)gCHandle.Target;
     }
 
     internal static unsafe ev* InitHandle(ev* n, Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec t)
@@ -623,11 +569,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec GetTarget(ev* n)
     {
-        Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        result = (Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec)(gCHandle.Target);
-        return result;
+        return (Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec)gCHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
@@ -653,28 +597,23 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe ew* SetTarget(ew* n, Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs t)
     {
-        ew* result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
         gCHandle.Target = t;
-        result = n;
-        return result;
+        return n;
     }
 
     [System.Security.SecuritySafeCritical]
     internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs GetTarget(ew* n)
     {
-        Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs result;
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        result = (Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs)(gCHandle.Target);
-        return result;
+        return (Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs)gCHandle.Target;
     }
 
     internal static unsafe boost.ez* Dereference(std.dt* n)
     {
-        boost.ez* result = GetPointer(n);
-        return result;
+        return GetPointer(n);
     }
 
     internal static unsafe void DestroyIterator(std.fb* n)
@@ -690,22 +629,19 @@ internal partial class Module1
     internal static unsafe std.ds* Assign(std.ds* n, std.ds* p)
     {
         Assign((std.dt*)n, (std.dt*)p);
-        std.ds* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.du* Assign(std.du* n, std.du* p)
     {
         Assign((std.dv*)n, (std.dv*)p);
-        std.du* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.ff* Assign(std.ff* n, std.ff* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.ff* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.ff* n)
@@ -716,36 +652,31 @@ internal partial class Module1
     internal static unsafe std.dt* Assign(std.dt* n, std.dt* p)
     {
         Assign((std.du*)n, (std.du*)p);
-        std.dt* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.dw* Assign(std.dw* n, std.dw* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.dw* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.dg* CopyAssign(std.dg* n, std.dg* _Right)
     {
-        std.dg* result = Assign(n, _Right);
-        return result;
+        return Assign(n, _Right);
     }
 
     internal static unsafe std.dg* Append(std.dg* n, std.dg* _Right)
     {
         // Takes the whole of _Right from offset 0. NoPosition is only an upper bound that the remaining
         // length clamps.
-        std.dg* result = Append(n, _Right, 0u, NoPosition);
-        return result;
+        return Append(n, _Right, 0u, NoPosition);
     }
 
     internal static unsafe std.fa* GetAllocator(std.dg* n, std.fa* p)
     {
         InitAllocator(p, (std.fa*)((byte*)n + 28));
-        std.fa* result = p;
-        return result;
+        return p;
     }
 
     /// <summary>
@@ -783,8 +714,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* Chars(std.dg* n)
     {
-        sbyte* result = ((16u <= (uint)(*(int*)((byte*)n + 24))) ? (sbyte*)(*(int*)((byte*)n + 4)) : (sbyte*)((byte*)n + 4));
-        return result;
+        return 16u <= *(uint*)((byte*)n + 24) ? (sbyte*)*(int*)((byte*)n + 4) : (sbyte*)((byte*)n + 4);
     }
 
     internal static unsafe std.fa* InitAllocator(std.fa* n)
@@ -805,8 +735,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* Allocate(std.fa* n, uint _Count)
     {
-        sbyte* result = AllocateBytes(_Count, 0);
-        return result;
+        return AllocateBytes(_Count, 0);
     }
 
     internal static unsafe std.di* Assign(std.di* n, std.di* _Right, uint _Roff, uint _Count)
@@ -833,8 +762,7 @@ internal partial class Module1
             Copy(Chars(n), (char*)((byte*)Chars(_Right) + (int)(_Roff * 2u)), num);
             SetSize(n, num);
         }
-        std.di* result = n;
-        return result;
+        return n;
     }
 
     /// <summary>
@@ -862,8 +790,7 @@ internal partial class Module1
 
     internal static unsafe char* Chars(std.di* n)
     {
-        char* result = ((8u <= (uint)(*(int*)((byte*)n + 24))) ? (char*)(*(int*)((byte*)n + 4)) : (char*)((byte*)n + 4));
-        return result;
+        return 8u <= *(uint*)((byte*)n + 24) ? (char*)*(int*)((byte*)n + 4) : (char*)((byte*)n + 4);
     }
 
     internal static unsafe std.fd* InitAllocator(std.fd* n)
@@ -926,8 +853,7 @@ internal partial class Module1
     internal static unsafe std.ds* AddOffset(std.ds* n, int _Off)
     {
         AddOffset((std.dt*)n, _Off);
-        std.ds* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fo* n)
@@ -948,8 +874,7 @@ internal partial class Module1
     internal static unsafe std.fr* Assign(std.fr* n, std.fr* p)
     {
         Assign((std.fu*)n, (std.fu*)p);
-        std.fr* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fr* n)
@@ -960,8 +885,7 @@ internal partial class Module1
     internal static unsafe std.fb* Assign(std.fb* n, std.fb* p)
     {
         Assign((std.fc*)n, (std.fc*)p);
-        std.fb* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fs* n)
@@ -977,8 +901,7 @@ internal partial class Module1
     internal static unsafe std.fp* Assign(std.fp* n, std.fp* p)
     {
         cuq((std.ft*)n, (std.ft*)p);
-        std.fp* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fu* n)
@@ -989,8 +912,7 @@ internal partial class Module1
     internal static unsafe std.fs* Assign(std.fs* n, std.fs* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.fs* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fv* n)
@@ -1001,8 +923,7 @@ internal partial class Module1
     internal static unsafe std.fw* Assign(std.fw* n, std.fw* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.fw* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe void DestroyIterator(std.fw* n)
@@ -1013,8 +934,7 @@ internal partial class Module1
     internal static unsafe std.fv* Assign(std.fv* n, std.fv* p)
     {
         InitIterator((std._Iterator_base12*)(n), (std._Iterator_base12*)(p));
-        std.fv* result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.dg* Append(std.dg* n, std.dg* _Right, uint _Roff, uint _Count)
@@ -1035,7 +955,6 @@ internal partial class Module1
         {
             ThrowLengthError(n);
         }
-        std.dg* result;
         // A count of 0 leaves n untouched.
         if (0u < _Count)
         {
@@ -1050,14 +969,12 @@ internal partial class Module1
                 SetSize(n, num);
             }
         }
-        result = n;
-        return result;
+        return n;
     }
 
     internal static unsafe std.dg* Assign(std.dg* n, std.dg* _Right)
     {
-        std.dg* result = Assign(n, _Right, 0u, NoPosition);
-        return result;
+        return Assign(n, _Right, 0u, NoPosition);
     }
 
     internal static unsafe std.dg* Assign(std.dg* n, std.dg* _Right, uint _Roff, uint _Count)
@@ -1086,7 +1003,6 @@ internal partial class Module1
             Copy(Chars(n), (sbyte*)((byte*)Chars(_Right) + (int)_Roff), num);
             SetSize(n, num);
         }
-        std.dg* result = n;
-        return result;
+        return n;
     }
 }
