@@ -12,7 +12,7 @@ internal static unsafe class Program
         string second = args.Length > 1 ? args[1] : " ion mobility frame";
 
         // A string object from the native heap, emptied as its constructor does.
-        std.dg* text = (std.dg*)Module1.@new((uint)sizeof(std.dg));
+        std.basic_string<sbyte>* text = (std.basic_string<sbyte>*)Module1.@new((uint)sizeof(std.basic_string<sbyte>));
         Module1.Tidy(text, false, 0u);
         foreach (string part in new[] { first, second })
         {
@@ -32,9 +32,9 @@ internal static unsafe class Program
         var reader = new MidacImsReader(new[] { 5, 0, 7 }, new[] { 0, second.Length, 0, 0, first.Length });
         FrameImpl* frame = (FrameImpl*)Module1.@new((uint)sizeof(FrameImpl));
         *(int*)((byte*)frame + 4) = 1;
-        *(std.ed*)((byte*)frame + 24) = default;
-        Module1.InitHandle((eq*)((byte*)frame + 12), reader);
-        std.ed* bins = Module1.GetNonEmptyDriftBins(frame);
+        *(std.vector<short>*)((byte*)frame + 24) = default;
+        Module1.InitHandle((gcroot<IMidacImsReader>*)((byte*)frame + 12), reader);
+        std.vector<short>* bins = Module1.GetNonEmptyDriftBins(frame);
         short* bin = (short*)*(int*)((byte*)bins + 4);
         Console.Write($"frame {Module1.GetFrameIndex(frame)} drift bins:");
         for (; bin != (short*)*(int*)((byte*)bins + 8); bin++)
@@ -42,6 +42,6 @@ internal static unsafe class Program
             Console.Write($" {*bin}");
         }
         Console.WriteLine();
-        Module1.FreeHandle((eq*)((byte*)frame + 12));
+        Module1.FreeHandle((gcroot<IMidacImsReader>*)((byte*)frame + 12));
     }
 }

@@ -5,7 +5,7 @@ using Agilent.MassSpectrometry.DataAnalysis;
 
 internal static partial class Module1
 {
-	internal static unsafe void ThrowLengthError(std.di* str)
+	internal static unsafe void ThrowLengthError(std.basic_string<char>* str)
 	{
 		throw new ArgumentException("string too long");
 	}
@@ -14,10 +14,10 @@ internal static partial class Module1
 	/// Moves a narrow string to a new outside block of capacity newSize | 15, keeping its first
 	/// oldLength chars.
 	/// </summary>
-	internal static unsafe void Reallocate(std.dg* str, uint newSize, uint oldLength)
+	internal static unsafe void Reallocate(std.basic_string<sbyte>* str, uint newSize, uint oldLength)
 	{
 		uint capacity = newSize | 15u;
-		sbyte* block = Allocate((std.fa*)((nint)str + 28), capacity + 1u);
+		sbyte* block = Allocate((std.allocator<sbyte>*)((nint)str + 28), capacity + 1u);
 		Copy(block, Chars(str), oldLength);
 		Tidy(str, true, 0u);
 		*(int*)((nint)str + 4) = (int)(nint)block;
@@ -25,10 +25,10 @@ internal static partial class Module1
 		SetSize(str, oldLength);
 	}
 
-	internal static unsafe void Reallocate(std.di* str, uint newSize, uint oldLength)
+	internal static unsafe void Reallocate(std.basic_string<char>* str, uint newSize, uint oldLength)
 	{
 		uint capacity = newSize | 7u;
-		char* block = Allocate((std.fd*)((nint)str + 28), capacity + 1u);
+		char* block = Allocate((std.allocator<char>*)((nint)str + 28), capacity + 1u);
 		Copy(block, Chars(str), oldLength);
 		Tidy(str, true, 0u);
 		*(int*)((nint)str + 4) = (int)(nint)block;
@@ -39,7 +39,7 @@ internal static partial class Module1
 	/// <summary>
 	/// Refuses two string iterators that do not belong to one container.
 	/// </summary>
-	internal static unsafe void CheckCompatible(std.fc* left, std.fc* right)
+	internal static unsafe void CheckCompatible(std._String_const_iterator<sbyte>* left, std._String_const_iterator<sbyte>* right)
 	{
 		if (*(int*)left == 0 || *(int*)left != *(int*)right)
 		{
@@ -84,7 +84,7 @@ internal static partial class Module1
 		return (std.fz._Node*)AllocateElements(count, (uint)sizeof(std.fz._Node));
 	}
 
-	internal static unsafe void Construct(std.gb* allocator, std._Container_proxy* dest, std._Container_proxy* source)
+	internal static unsafe void Construct(std.allocator<std._Container_proxy>* allocator, std._Container_proxy* dest, std._Container_proxy* source)
 	{
 		void* place = @new((uint)sizeof(std._Container_proxy), dest);
 		if (place != null)
@@ -93,21 +93,21 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe void SetPutArea(std.dm* buffer, sbyte* first, sbyte* next, sbyte* last)
+	internal static unsafe void SetPutArea(std.basic_streambuf<sbyte>* buffer, sbyte* first, sbyte* next, sbyte* last)
 	{
 		*(int*)((nint)buffer + 16) = (int)(nint)first;
 		*(int*)((nint)buffer + 20) = (int)(nint)next;
 		*(int*)((nint)buffer + 24) = (int)(nint)last;
 	}
 
-	internal static unsafe sbyte* GetAreaNext(std.dm* buffer)
+	internal static unsafe sbyte* GetAreaNext(std.basic_streambuf<sbyte>* buffer)
 	{
 		return (sbyte*)(nint)(*(int*)((nint)buffer + 8));
 	}
 
 	internal static unsafe void Tidy(boost.io.jh* buffer)
 	{
-		Tidy((std.en*)buffer);
+		Tidy((std.basic_stringbuf<sbyte>*)buffer);
 	}
 
 	/// <summary>
@@ -156,9 +156,9 @@ internal static partial class Module1
 	/// Writes [first, last) through dest, which appends each char to the string its word points
 	/// to, and stores the iterator after it in result.
 	/// </summary>
-	internal static unsafe void CopyRange(std.bg* result, sbyte* first, sbyte* last, std.bg dest)
+	internal static unsafe void CopyRange(std.back_insert_iterator<std.basic_string<sbyte>>* result, sbyte* first, sbyte* last, std.back_insert_iterator<std.basic_string<sbyte>> dest)
 	{
-		std.dg* str = (std.dg*)(nint)(*(int*)&dest);
+		std.basic_string<sbyte>* str = (std.basic_string<sbyte>*)(nint)(*(int*)&dest);
 		for (; first != last; first++)
 		{
 			uint size = Length(str);
@@ -198,7 +198,7 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe IBDASpecData GetTarget(nj* slot)
+	internal static unsafe IBDASpecData GetTarget(gcroot<IBDASpecData>* slot)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)slot);
 		return (IBDASpecData)((GCHandle)intPtr).Target;

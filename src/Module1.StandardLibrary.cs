@@ -11,7 +11,7 @@ internal static partial class Module1
 	/// Removes count chars at offset from a narrow string. An offset past the current size (stored
 	/// at +20) is reported through ThrowOutOfRange before any change.
 	/// </summary>
-	internal static unsafe std.dg* Erase(std.dg* str, uint offset, uint count)
+	internal static unsafe std.basic_string<sbyte>* Erase(std.basic_string<sbyte>* str, uint offset, uint count)
 	{
 		if ((uint)(*(int*)((nint)str + 20)) < offset)
 		{
@@ -35,7 +35,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool Grow(std.dg* str, uint newSize, [MarshalAs(UnmanagedType.U1)] bool trim)
+	internal static unsafe bool Grow(std.basic_string<sbyte>* str, uint newSize, [MarshalAs(UnmanagedType.U1)] bool trim)
 	{
 		// A request above MaxSize is reported through ThrowLengthError before any allocation is tried.
 		if (MaxSize(str) < newSize)
@@ -67,7 +67,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool Inside(std.dg* str, sbyte* ptr)
+	internal static unsafe bool Inside(std.basic_string<sbyte>* str, sbyte* ptr)
 	{
 		// A pointer is inside when it is in [data, data + size). The end address itself counts as
 		// outside.
@@ -84,7 +84,7 @@ internal static partial class Module1
 	/// Wide form of Erase. Offsets and counts are in 2 byte chars, so byte addresses are scaled by
 	/// 2.
 	/// </summary>
-	internal static unsafe std.di* Erase(std.di* str, uint offset, uint count)
+	internal static unsafe std.basic_string<char>* Erase(std.basic_string<char>* str, uint offset, uint count)
 	{
 		if ((uint)(*(int*)((nint)str + 20)) < offset)
 		{
@@ -104,7 +104,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool Grow(std.di* str, uint newSize, [MarshalAs(UnmanagedType.U1)] bool trim)
+	internal static unsafe bool Grow(std.basic_string<char>* str, uint newSize, [MarshalAs(UnmanagedType.U1)] bool trim)
 	{
 		if (MaxSize(str) < newSize)
 		{
@@ -126,7 +126,7 @@ internal static partial class Module1
 		return 0u < newSize;
 	}
 
-	internal static unsafe void Deallocate(std.fd* allocator, char* ptr, uint count)
+	internal static unsafe void Deallocate(std.allocator<char>* allocator, char* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
@@ -136,27 +136,27 @@ internal static partial class Module1
 	/// bits. Bit 4 skips the get area, bit 2 skips the put area, and bit 16 starts the put position
 	/// at the end. When both 2 and 4 are set, nothing is copied.
 	/// </summary>
-	internal static unsafe void InitBuffer(std.en* buffer, sbyte* source, uint count, int state)
+	internal static unsafe void InitBuffer(std.basic_stringbuf<sbyte>* buffer, sbyte* source, uint count, int state)
 	{
 		*(int*)((nint)buffer + 60) = 0;
 		*(int*)((nint)buffer + 64) = state;
 		if (count != 0u && (*(int*)((nint)buffer + 64) & 6) != 6)
 		{
-			sbyte* data = Allocate((std.fa*)((nint)buffer + 68), count);
+			sbyte* data = Allocate((std.allocator<sbyte>*)((nint)buffer + 68), count);
 			Copy(data, source, count);
 			*(int*)((nint)buffer + 60) = (int)((nint)data + (int)count);
 			if ((*(int*)((nint)buffer + 64) & 4) == 0)
 			{
-				SetGetArea((std.dm*)buffer, data, data, data + count);
+				SetGetArea((std.basic_streambuf<sbyte>*)buffer, data, data, data + count);
 			}
 			if ((*(int*)((nint)buffer + 64) & 2) == 0)
 			{
 				sbyte* next = (*(int*)((nint)buffer + 64) & 16) != 0 ? data + count : data;
-				SetPutArea((std.dm*)buffer, data, next, data + count);
+				SetPutArea((std.basic_streambuf<sbyte>*)buffer, data, next, data + count);
 				// When the put area could not be set, the get area falls back to an empty view.
-				if (GetAreaNext((std.dm*)buffer) == null)
+				if (GetAreaNext((std.basic_streambuf<sbyte>*)buffer) == null)
 				{
-					SetGetArea((std.dm*)buffer, data, null, data);
+					SetGetArea((std.basic_streambuf<sbyte>*)buffer, data, null, data);
 				}
 			}
 			*(int*)((nint)buffer + 64) = *(int*)((nint)buffer + 64) | 1;
@@ -167,7 +167,7 @@ internal static partial class Module1
 	/// Turns open mode bits into buffer state. Missing read gives 4, missing write gives 2, bit 8
 	/// maps straight to 8, and bit 4 becomes 16 (start at end).
 	/// </summary>
-	internal static unsafe int GetBufferState(std.en* buffer, int mode)
+	internal static unsafe int GetBufferState(std.basic_stringbuf<sbyte>* buffer, int mode)
 	{
 		int state = 0;
 		if ((mode & 1) == 0)
@@ -190,7 +190,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AreEqual(std.fc* left, std.fc* right)
+	internal static unsafe bool AreEqual(std._String_const_iterator<sbyte>* left, std._String_const_iterator<sbyte>* right)
 	{
 		// Both iterators are checked by CheckCompatible first, then their positions at +8 are compared.
 		CheckCompatible(left, right);
@@ -198,32 +198,32 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AreNotEqual(std.fc* left, std.fc* right)
+	internal static unsafe bool AreNotEqual(std._String_const_iterator<sbyte>* left, std._String_const_iterator<sbyte>* right)
 	{
 		return !AreEqual(left, right);
 	}
 
-	internal static unsafe std.fm* Assign(std.fm* target, std.fm* source)
+	internal static unsafe std.allocator<pwiz.vendor_api.Agilent.Transition>* Assign(std.allocator<pwiz.vendor_api.Agilent.Transition>* target, std.allocator<pwiz.vendor_api.Agilent.Transition>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe void Deallocate(std.fy* allocator, std.fx._Node* ptr, uint count)
+	internal static unsafe void Deallocate(std.allocator<std.fx._Node>* allocator, std.fx._Node* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
 
-	internal static unsafe std.fn* Assign(std.fn* target, std.fn* source)
+	internal static unsafe std.allocator<std.ge>* Assign(std.allocator<std.ge>* target, std.allocator<std.ge>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe void Deallocate(std.ga* allocator, std.fz._Node* ptr, uint count)
+	internal static unsafe void Deallocate(std.allocator<std.fz._Node>* allocator, std.fz._Node* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
 
-	internal static unsafe void Deallocate(std.fe* allocator, short* ptr, uint count)
+	internal static unsafe void Deallocate(std.allocator<short>* allocator, short* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
@@ -234,12 +234,12 @@ internal static partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe void Deallocate(std.gb* allocator, std._Container_proxy* ptr, uint count)
+	internal static unsafe void Deallocate(std.allocator<std._Container_proxy>* allocator, std._Container_proxy* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
 
-	internal static unsafe std._Container_proxy* Allocate(std.gb* allocator, uint count)
+	internal static unsafe std._Container_proxy* Allocate(std.allocator<std._Container_proxy>* allocator, uint count)
 	{
 		return AllocateProxies(count, null);
 	}
@@ -254,22 +254,22 @@ internal static partial class Module1
 		OrphanAll((std._Container_base12*)container);
 	}
 
-	internal static unsafe uint MaxSize(std.dg* str)
+	internal static unsafe uint MaxSize(std.basic_string<sbyte>* str)
 	{
 		// One slot is held back for the terminator, so the limit is the allocator maximum minus
 		// one, with 1 as the floor.
-		uint max = MaxSize((std.fa*)((nint)str + 28));
+		uint max = MaxSize((std.allocator<sbyte>*)((nint)str + 28));
 		return max <= 1u ? 1u : max - 1u;
 	}
 
-	internal static unsafe uint MaxSize(std.di* str)
+	internal static unsafe uint MaxSize(std.basic_string<char>* str)
 	{
-		uint max = MaxSize((std.fd*)((nint)str + 28));
+		uint max = MaxSize((std.allocator<char>*)((nint)str + 28));
 		return max <= 1u ? 1u : max - 1u;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool Inside(std.di* str, char* ptr)
+	internal static unsafe bool Inside(std.basic_string<char>* str, char* ptr)
 	{
 		// The bound is size * 2 bytes because each element is a 2 byte char.
 		if (ptr == null
@@ -281,28 +281,28 @@ internal static partial class Module1
 		return true;
 	}
 
-	internal static unsafe std.fx._Node* Allocate(std.fy* allocator, uint count)
+	internal static unsafe std.fx._Node* Allocate(std.allocator<std.fx._Node>* allocator, uint count)
 	{
 		return AllocateTransitionNodes(count, null);
 	}
 
-	internal static unsafe std.fz._Node* Allocate(std.ga* allocator, uint count)
+	internal static unsafe std.fz._Node* Allocate(std.allocator<std.fz._Node>* allocator, uint count)
 	{
 		return AllocateNodes(count, null);
 	}
 
-	internal static unsafe uint MaxSize(std.fa* allocator)
+	internal static unsafe uint MaxSize(std.allocator<sbyte>* allocator)
 	{
 		uint count = uint.MaxValue;
 		return 0u < count ? count : 1u;
 	}
 
-	internal static unsafe char* Allocate(std.fd* allocator, uint count)
+	internal static unsafe char* Allocate(std.allocator<char>* allocator, uint count)
 	{
 		return AllocateChars(count, null);
 	}
 
-	internal static unsafe uint MaxSize(std.fd* allocator)
+	internal static unsafe uint MaxSize(std.allocator<char>* allocator)
 	{
 		// The wide char limit is 2147483647 elements, which keeps element count times 2 within the
 		// 32 bit byte range.
@@ -316,58 +316,58 @@ internal static partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.fa* Forward(std.fa* arg)
+	internal static unsafe std.allocator<sbyte>* Forward(std.allocator<sbyte>* arg)
 	{
 		return arg;
 	}
 
-	internal static unsafe std.dg* Forward(std.dg* arg)
+	internal static unsafe std.basic_string<sbyte>* Forward(std.basic_string<sbyte>* arg)
 	{
 		return arg;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AreNotEqual(std.fa* left, std.fa* right)
+	internal static unsafe bool AreNotEqual(std.allocator<sbyte>* left, std.allocator<sbyte>* right)
 	{
 		return !AreEqual(left, right);
 	}
 
-	internal static unsafe std.gb* Rebind(std.gb* target, std.fa* source)
+	internal static unsafe std.allocator<std._Container_proxy>* Rebind(std.allocator<std._Container_proxy>* target, std.allocator<sbyte>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe void ConstructWith(std.gb* allocator, std._Container_proxy* dest, std._Container_proxy* source)
+	internal static unsafe void ConstructWith(std.allocator<std._Container_proxy>* allocator, std._Container_proxy* dest, std._Container_proxy* source)
 	{
 		Construct(allocator, dest, Forward(source));
 	}
 
-	internal static unsafe void DestroyWith(std.gb* allocator, std._Container_proxy* dest)
+	internal static unsafe void DestroyWith(std.allocator<std._Container_proxy>* allocator, std._Container_proxy* dest)
 	{
 		Destroy(allocator, dest);
 	}
 
-	internal static unsafe std.gb* Rebind(std.gb* target, std.fd* source)
+	internal static unsafe std.allocator<std._Container_proxy>* Rebind(std.allocator<std._Container_proxy>* target, std.allocator<char>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe std.gb* Rebind(std.gb* target, std.fe* source)
+	internal static unsafe std.allocator<std._Container_proxy>* Rebind(std.allocator<std._Container_proxy>* target, std.allocator<short>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe std.gb* Rebind(std.gb* target, std.fy* source)
+	internal static unsafe std.allocator<std._Container_proxy>* Rebind(std.allocator<std._Container_proxy>* target, std.allocator<std.fx._Node>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe std.gb* Rebind(std.gb* target, std.ga* source)
+	internal static unsafe std.allocator<std._Container_proxy>* Rebind(std.allocator<std._Container_proxy>* target, std.allocator<std.fz._Node>* source)
 	{
 		return target;
 	}
 
-	internal static unsafe void DestroyRange(short* first, short* last, std.fe* allocator)
+	internal static unsafe void DestroyRange(short* first, short* last, std.allocator<short>* allocator)
 	{
 		std._Scalar_ptr_iterator_tag category = PointerCategory(first, last);
 		DestroyRange(first, last, allocator, category);
@@ -378,12 +378,12 @@ internal static partial class Module1
 		return value;
 	}
 
-	internal static unsafe void DestroyWith(std.fm* allocator, pwiz.vendor_api.Agilent.Transition* dest)
+	internal static unsafe void DestroyWith(std.allocator<pwiz.vendor_api.Agilent.Transition>* allocator, pwiz.vendor_api.Agilent.Transition* dest)
 	{
 		Destroy(allocator, dest);
 	}
 
-	internal static unsafe std.fy* Rebind(std.fy* target, std.fm* source)
+	internal static unsafe std.allocator<std.fx._Node>* Rebind(std.allocator<std.fx._Node>* target, std.allocator<pwiz.vendor_api.Agilent.Transition>* source)
 	{
 		return target;
 	}
@@ -393,12 +393,12 @@ internal static partial class Module1
 		return value;
 	}
 
-	internal static unsafe void DestroyWith(std.fn* allocator, std.ge* dest)
+	internal static unsafe void DestroyWith(std.allocator<std.ge>* allocator, std.ge* dest)
 	{
 		Destroy(allocator, dest);
 	}
 
-	internal static unsafe std.ga* Rebind(std.ga* target, std.fn* source)
+	internal static unsafe std.allocator<std.fz._Node>* Rebind(std.allocator<std.fz._Node>* target, std.allocator<std.ge>* source)
 	{
 		return target;
 	}
@@ -463,17 +463,17 @@ internal static partial class Module1
 		DestroyCloneBase((boost.exception_detail.clone_base*)((nint)error + 40));
 	}
 
-	internal static unsafe void Destroy(std.fm* allocator, pwiz.vendor_api.Agilent.Transition* ptr)
+	internal static unsafe void Destroy(std.allocator<pwiz.vendor_api.Agilent.Transition>* allocator, pwiz.vendor_api.Agilent.Transition* ptr)
 	{
 		DestroyObject(ptr);
 	}
 
-	internal static unsafe void Destroy(std.fn* allocator, std.ge* ptr)
+	internal static unsafe void Destroy(std.allocator<std.ge>* allocator, std.ge* ptr)
 	{
 		DestroyObject(ptr);
 	}
 
-	internal static unsafe void Destroy(std.gb* allocator, std._Container_proxy* ptr)
+	internal static unsafe void Destroy(std.allocator<std._Container_proxy>* allocator, std._Container_proxy* ptr)
 	{
 		DestroyObject(ptr);
 	}
@@ -532,7 +532,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AreEqual(std.fa* left, std.fa* right)
+	internal static unsafe bool AreEqual(std.allocator<sbyte>* left, std.allocator<sbyte>* right)
 	{
 		return true;
 	}
@@ -547,7 +547,7 @@ internal static partial class Module1
 		return default(std._Scalar_ptr_iterator_tag);
 	}
 
-	internal static unsafe void DestroyRange(short* first, short* last, std.fe* allocator, std._Scalar_ptr_iterator_tag category)
+	internal static unsafe void DestroyRange(short* first, short* last, std.allocator<short>* allocator, std._Scalar_ptr_iterator_tag category)
 	{
 	}
 
@@ -621,16 +621,16 @@ internal static partial class Module1
 		return target;
 	}
 
-	internal static unsafe sbyte* GetPointer(std.fc* iterator)
+	internal static unsafe sbyte* GetPointer(std._String_const_iterator<sbyte>* iterator)
 	{
 		return (sbyte*)(nint)(*(int*)((nint)iterator + 8));
 	}
 
-	internal static unsafe void VerifyRange(std.bg* target, char* ptr, uint count)
+	internal static unsafe void VerifyRange(std.back_insert_iterator<std.basic_string<sbyte>>* target, char* ptr, uint count)
 	{
 	}
 
-	internal static unsafe std.hx* Construct(std.hx* target, std.bg source)
+	internal static unsafe std.hx* Construct(std.hx* target, std.back_insert_iterator<std.basic_string<sbyte>> source)
 	{
 		return target;
 	}
@@ -671,7 +671,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsLess(std.fc* left, std.fc* right)
+	internal static unsafe bool IsLess(std._String_const_iterator<sbyte>* left, std._String_const_iterator<sbyte>* right)
 	{
 		CheckCompatible(left, right);
 		// Positions are compared unsigned, so addresses above 2 GB still order correctly.
@@ -693,12 +693,12 @@ internal static partial class Module1
 		DestroyCounter((boost.detail.sp_counted_base*)counter);
 	}
 
-	internal static unsafe std.output_iterator_tag IteratorCategory(std.bg* iterator)
+	internal static unsafe std.output_iterator_tag IteratorCategory(std.back_insert_iterator<std.basic_string<sbyte>>* iterator)
 	{
 		return default(std.output_iterator_tag);
 	}
 
-	internal static unsafe std.bg* CopyRange(std.bg* result, sbyte* first, sbyte* last, std.bg dest, std.input_iterator_tag inputCategory, std.output_iterator_tag outputCategory)
+	internal static unsafe std.back_insert_iterator<std.basic_string<sbyte>>* CopyRange(std.back_insert_iterator<std.basic_string<sbyte>>* result, sbyte* first, sbyte* last, std.back_insert_iterator<std.basic_string<sbyte>> dest, std.input_iterator_tag inputCategory, std.output_iterator_tag outputCategory)
 	{
 		CopyRange(result, first, last, dest);
 		return result;
@@ -709,7 +709,7 @@ internal static partial class Module1
 		return source;
 	}
 
-	internal static unsafe void VerifyRange(std.fc* target, char* ptr, uint count)
+	internal static unsafe void VerifyRange(std._String_const_iterator<sbyte>* target, char* ptr, uint count)
 	{
 	}
 
@@ -729,18 +729,18 @@ internal static partial class Module1
 		return CopyRange(first, last, dest, category);
 	}
 
-	internal static unsafe short* Allocate(std.fe* allocator, uint count)
+	internal static unsafe short* Allocate(std.allocator<short>* allocator, uint count)
 	{
 		return AllocateShorts(count, null);
 	}
 
-	internal static unsafe uint MaxSize(std.fe* allocator)
+	internal static unsafe uint MaxSize(std.allocator<short>* allocator)
 	{
 		uint count = 2147483647u;
 		return 0u < count ? count : 1u;
 	}
 
-	internal static unsafe std._Nonscalar_ptr_iterator_tag PointerCategory(sbyte** first, std.bg* dest)
+	internal static unsafe std._Nonscalar_ptr_iterator_tag PointerCategory(sbyte** first, std.back_insert_iterator<std.basic_string<sbyte>>* dest)
 	{
 		return default(std._Nonscalar_ptr_iterator_tag);
 	}
@@ -1011,7 +1011,7 @@ internal static partial class Module1
 	{
 		// The inner buffer at +16 is torn down before its base storage is released.
 		Tidy((boost.io.jh*)((nint)buffer + 16));
-		DestroyStreamBuffer((std.el*)((nint)buffer + 16));
+		DestroyStreamBuffer((std.basic_streambuf<sbyte>*)((nint)buffer + 16));
 	}
 
 	internal static unsafe void DestroySharedPointer(boost.ji* pointer)
@@ -1061,17 +1061,17 @@ internal static partial class Module1
 
 	internal static unsafe int GetScanId(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
-		return GetTarget((nj*)((nint)spectrum + 4)).ScanId;
+		return GetTarget((gcroot<IBDASpecData>*)((nint)spectrum + 4)).ScanId;
 	}
 
 	internal static unsafe int GetMSLevel(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
 		// Any level other than MSMS is reported as 1, so every non MSMS spectrum counts as MS1.
-		return GetTarget((nj*)((nint)spectrum + 4)).MSLevelInfo == MSLevel.MSMS ? 2 : 1;
+		return GetTarget((gcroot<IBDASpecData>*)((nint)spectrum + 4)).MSLevelInfo == MSLevel.MSMS ? 2 : 1;
 	}
 
 	internal static unsafe pwiz.vendor_api.Agilent.MSScanType GetMSScanType(pwiz.vendor_api.Agilent.SpectrumImpl* spectrum)
 	{
-		return (pwiz.vendor_api.Agilent.MSScanType)GetTarget((nj*)((nint)spectrum + 4)).MSScanType;
+		return (pwiz.vendor_api.Agilent.MSScanType)GetTarget((gcroot<IBDASpecData>*)((nint)spectrum + 4)).MSScanType;
 	}
 }

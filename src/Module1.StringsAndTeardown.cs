@@ -6,36 +6,36 @@ internal partial class Module1
 
     internal static readonly uint WideNoPosition = uint.MaxValue;
 
-    internal static unsafe void SetSize(std.dg* n, uint _Newsize)
+    internal static unsafe void SetSize(std.basic_string<sbyte>* n, uint _Newsize)
     {
         sbyte nul = 0;
         *(int*)((byte*)n + 20) = (int)_Newsize;
         Assign(Chars(n) + _Newsize, &nul);
     }
 
-    internal static unsafe void SetSize(std.di* n, uint _Newsize)
+    internal static unsafe void SetSize(std.basic_string<char>* n, uint _Newsize)
     {
         char nul = '\0';
         *(int*)((byte*)n + 20) = (int)_Newsize;
         Assign(Chars(n) + _Newsize, &nul);
     }
 
-    internal static unsafe void ThrowLengthError(std.dg* n)
+    internal static unsafe void ThrowLengthError(std.basic_string<sbyte>* n)
     {
         throw new ArgumentException("string too long");
     }
 
-    internal static unsafe void ThrowOutOfRange(std.dg* n)
+    internal static unsafe void ThrowOutOfRange(std.basic_string<sbyte>* n)
     {
         throw new ArgumentOutOfRangeException(null, "invalid string position");
     }
 
-    internal static unsafe void ThrowOutOfRange(std.di* n)
+    internal static unsafe void ThrowOutOfRange(std.basic_string<char>* n)
     {
         throw new ArgumentOutOfRangeException(null, "invalid string position");
     }
 
-    internal static unsafe std.dg* Append(std.dg* n, sbyte* _Ptr)
+    internal static unsafe std.basic_string<sbyte>* Append(std.basic_string<sbyte>* n, sbyte* _Ptr)
     {
         uint _Count = Length(_Ptr);
         // Text that lies inside n is appended from n itself, by offset, since growing may move it.
@@ -60,12 +60,12 @@ internal partial class Module1
     /// Moves _Right into n: n takes _Right's bytes or its outside block, and _Right is left empty
     /// and inline.
     /// </summary>
-    internal static unsafe std.dg* Move(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* Move(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         if (n != _Right)
         {
-            std.fa left;
-            std.fa right;
+            std.allocator<sbyte> left;
+            std.allocator<sbyte> right;
             if (AreNotEqual(GetAllocator(n, &left), GetAllocator(_Right, &right)) && 16u <= (uint)(*(int*)((byte*)_Right + 24)))
             {
                 Assign(n, _Right);
@@ -96,42 +96,42 @@ internal partial class Module1
 
     internal static unsafe void Tidy(std.dj* n)
     {
-        Tidy((std.en*)n);
+        Tidy((std.basic_stringbuf<sbyte>*)n);
     }
 
-    internal static unsafe void SetGetArea(std.dm* n, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void SetGetArea(std.basic_streambuf<sbyte>* n, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((byte*)n + 4) = (int)_First;
         *(int*)((byte*)n + 8) = (int)_Next;
         *(int*)((byte*)n + 12) = (int)_Last;
     }
 
-    internal static unsafe void SetPutArea(std.dm* n, sbyte* _First, sbyte* _Last)
+    internal static unsafe void SetPutArea(std.basic_streambuf<sbyte>* n, sbyte* _First, sbyte* _Last)
     {
         SetPutArea(n, _First, _First, _Last);
     }
 
-    internal static unsafe sbyte* GetAreaFirst(std.dm* n)
+    internal static unsafe sbyte* GetAreaFirst(std.basic_streambuf<sbyte>* n)
     {
         return (sbyte*)(*(int*)((byte*)n + 4));
     }
 
-    internal static unsafe sbyte* GetAreaLast(std.dm* n)
+    internal static unsafe sbyte* GetAreaLast(std.basic_streambuf<sbyte>* n)
     {
         return (sbyte*)(*(int*)((byte*)n + 12));
     }
 
-    internal static unsafe sbyte* PutAreaNext(std.dm* n)
+    internal static unsafe sbyte* PutAreaNext(std.basic_streambuf<sbyte>* n)
     {
         return (sbyte*)(*(int*)((byte*)n + 20));
     }
 
-    internal static unsafe sbyte* PutAreaLast(std.dm* n)
+    internal static unsafe sbyte* PutAreaLast(std.basic_streambuf<sbyte>* n)
     {
         return (sbyte*)(*(int*)((byte*)n + 24));
     }
 
-    internal static unsafe void DestroyStreamBuffer(std.el* n)
+    internal static unsafe void DestroyStreamBuffer(std.basic_streambuf<sbyte>* n)
     {
         std.locale* locale = (std.locale*)(*(int*)((byte*)n + 56));
         if (locale != null)
@@ -252,7 +252,7 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe std.fc* Assign(std.fc* n, std.fc* p)
+    internal static unsafe std._String_const_iterator<sbyte>* Assign(std._String_const_iterator<sbyte>* n, std._String_const_iterator<sbyte>* p)
     {
         Assign((std.ff*)n, (std.ff*)p);
         *(int*)((byte*)n + 8) = *(int*)((byte*)p + 8);
@@ -277,19 +277,19 @@ internal partial class Module1
         DestroyVector((std.es*)n);
     }
 
-    internal static unsafe bool IsEmpty(std.ed* n)
+    internal static unsafe bool IsEmpty(std.vector<short>* n)
     {
         return *(int*)((byte*)n + 4) == *(int*)((byte*)n + 8);
     }
 
-    internal static unsafe uint Size(std.ef* n)
+    internal static unsafe uint Size(std.vector<double>* n)
     {
         return (uint)((*(int*)((byte*)n + 8) - *(int*)((byte*)n + 4)) / 8);
     }
 
-    internal static unsafe void Fill(short[] _Array, std.ed* n)
+    internal static unsafe void Fill(short[] _Array, std.vector<short>* n)
     {
-        std.fe allocator;
+        std.allocator<short> allocator;
         short* first = Allocate(&allocator, (uint)_Array.Length);
         System.Runtime.InteropServices.Marshal.Copy(_Array, 0, (IntPtr)first, _Array.Length);
         *(int*)((byte*)n + 4) = (int)first;

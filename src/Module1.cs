@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using Agilent.MassSpectrometry.MIDAC;
 using pwiz.vendor_api.Agilent;
 
 internal partial class Module1
@@ -154,14 +155,14 @@ internal partial class Module1
     internal static unsafe void DestroyStringStream(std.dj* n)
     {
         Tidy((std.dj*)((byte*)n + 80));
-        DestroyStreamBuffer((std.el*)((byte*)n + 80));
+        DestroyStreamBuffer((std.basic_streambuf<sbyte>*)((byte*)n + 80));
     }
 
     /// <summary>
     /// Converts the native text at source to a managed string. The UTF-8 path honours the stored
     /// length, and the other path stops at the first zero byte.
     /// </summary>
-    internal static unsafe string ToManagedString(std.dg* source, bool utf8)
+    internal static unsafe string ToManagedString(std.basic_string<sbyte>* source, bool utf8)
     {
         Encoding encoding;
         byte[] @byte = null;
@@ -308,17 +309,17 @@ internal partial class Module1
         return *(int*)((byte*)n + 8);
     }
 
-    internal static unsafe std.ed* GetNonEmptyDriftBins(FrameImpl* n)
+    internal static unsafe std.vector<short>* GetNonEmptyDriftBins(FrameImpl* n)
     {
         // The object at offset 24 is filled on the first call that IsEmpty reports true for. Later
         // calls return the same object without asking the reader again.
-        if (IsEmpty((std.ed*)((byte*)n + 24)))
+        if (IsEmpty((std.vector<short>*)((byte*)n + 24)))
         {
             // The value at offset 4 is passed plus one, so a stored 9 asks NonEmptyDriftBins for
             // 10.
-            Fill(GetTarget((eq*)((byte*)n + 12)).NonEmptyDriftBins(*(int*)((byte*)n + 4) + 1), (std.ed*)((byte*)n + 24));
+            Fill(GetTarget((gcroot<IMidacImsReader>*)((byte*)n + 12)).NonEmptyDriftBins(*(int*)((byte*)n + 4) + 1), (std.vector<short>*)((byte*)n + 24));
         }
-        return (std.ed*)((byte*)n + 24);
+        return (std.vector<short>*)((byte*)n + 24);
     }
 
     internal static unsafe void DestroySharedPointer(boost.ee* n)
@@ -382,12 +383,12 @@ internal partial class Module1
 
     internal static unsafe int crb(DriftScanImpl* n)
     {
-        return (int)Size((std.ef*)((byte*)n + 84));
+        return (int)Size((std.vector<double>*)((byte*)n + 84));
     }
 
-    internal static unsafe std.ef* crc(DriftScanImpl* n)
+    internal static unsafe std.vector<double>* crc(DriftScanImpl* n)
     {
-        return (std.ef*)((byte*)n + 84);
+        return (std.vector<double>*)((byte*)n + 84);
     }
 
     internal static unsafe std.ej* crd(DriftScanImpl* n)
@@ -395,44 +396,44 @@ internal partial class Module1
         return (std.ej*)((byte*)n + 104);
     }
 
-    internal static unsafe std.dg* MoveAssign(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* MoveAssign(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         return Move(n, Forward(_Right));
     }
 
-    internal static unsafe std.dg* AddAssign(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* AddAssign(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         return Append(n, _Right);
     }
 
-    internal static unsafe std.dg* AddAssign(std.dg* n, sbyte* _Ptr)
+    internal static unsafe std.basic_string<sbyte>* AddAssign(std.basic_string<sbyte>* n, sbyte* _Ptr)
     {
         return Append(n, _Ptr);
     }
 
-    internal static unsafe sbyte* CStr(std.dg* n)
+    internal static unsafe sbyte* CStr(std.basic_string<sbyte>* n)
     {
         return Chars(n);
     }
 
-    internal static unsafe uint Size(std.dg* n)
+    internal static unsafe uint Size(std.basic_string<sbyte>* n)
     {
         return *(uint*)((byte*)n + 20);
     }
 
-    internal static unsafe uint Length(std.dg* n)
+    internal static unsafe uint Length(std.basic_string<sbyte>* n)
     {
         return *(uint*)((byte*)n + 20);
     }
 
-    internal static unsafe uint Size(std.di* n)
+    internal static unsafe uint Size(std.basic_string<char>* n)
     {
         return *(uint*)((byte*)n + 20);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal static unsafe eq* InitHandle(eq* n)
+    internal static unsafe gcroot<IMidacImsReader>* InitHandle(gcroot<IMidacImsReader>* n)
     {
         // Allocates a handle with no target so the slot already holds a valid handle and SetTarget can
         // later set its target without another allocation. The handle value lives in the first
@@ -445,7 +446,7 @@ internal partial class Module1
     /// <summary>
     /// The handle keeps t reachable for as long as it stays allocated.
     /// </summary>
-    internal static unsafe eq* InitHandle(eq* n, Agilent.MassSpectrometry.MIDAC.IMidacImsReader t)
+    internal static unsafe gcroot<IMidacImsReader>* InitHandle(gcroot<IMidacImsReader>* n, IMidacImsReader t)
     {
         IntPtr intPtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *(int*)n = (int)intPtr.ToPointer();
@@ -454,7 +455,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void FreeHandle(eq* n)
+    internal static unsafe void FreeHandle(gcroot<IMidacImsReader>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -466,7 +467,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe eq* SetTarget(eq* n, Agilent.MassSpectrometry.MIDAC.IMidacImsReader t)
+    internal static unsafe gcroot<IMidacImsReader>* SetTarget(gcroot<IMidacImsReader>* n, IMidacImsReader t)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -477,13 +478,13 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacImsReader GetTarget(eq* n)
+    internal static unsafe IMidacImsReader GetTarget(gcroot<IMidacImsReader>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        // The target is null when the slot came from InitHandle(eq*) and was never retargeted, and the
-        // cast then yields null.
-        return (Agilent.MassSpectrometry.MIDAC.IMidacImsReader)gCHandle.Target;
+        // The target is null when the slot came from InitHandle without a reader and was never
+        // retargeted, and the cast then yields null.
+        return (IMidacImsReader)gCHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
@@ -507,14 +508,14 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe eu* InitHandle(eu* n)
+    internal static unsafe gcroot<IMidacFrameInfo>* InitHandle(gcroot<IMidacFrameInfo>* n)
     {
         IntPtr intPtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
         *(int*)n = (int)intPtr.ToPointer();
         return n;
     }
 
-    internal static unsafe eu* InitHandle(eu* n, Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo t)
+    internal static unsafe gcroot<IMidacFrameInfo>* InitHandle(gcroot<IMidacFrameInfo>* n, IMidacFrameInfo t)
     {
         IntPtr intPtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *(int*)n = (int)intPtr.ToPointer();
@@ -523,7 +524,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(eu* n)
+    internal static unsafe void FreeHandle(gcroot<IMidacFrameInfo>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -533,7 +534,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe eu* SetTarget(eu* n, Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo t)
+    internal static unsafe gcroot<IMidacFrameInfo>* SetTarget(gcroot<IMidacFrameInfo>* n, IMidacFrameInfo t)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -542,14 +543,14 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo GetTarget(eu* n)
+    internal static unsafe IMidacFrameInfo GetTarget(gcroot<IMidacFrameInfo>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        return (Agilent.MassSpectrometry.MIDAC.IMidacFrameInfo)gCHandle.Target;
+        return (IMidacFrameInfo)gCHandle.Target;
     }
 
-    internal static unsafe ev* InitHandle(ev* n, Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec t)
+    internal static unsafe gcroot<IMidacMsDetailsSpec>* InitHandle(gcroot<IMidacMsDetailsSpec>* n, IMidacMsDetailsSpec t)
     {
         IntPtr intPtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)t);
         *(int*)n = (int)intPtr.ToPointer();
@@ -558,7 +559,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void FreeHandle(ev* n)
+    internal static unsafe void FreeHandle(gcroot<IMidacMsDetailsSpec>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -567,16 +568,16 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec GetTarget(ev* n)
+    internal static unsafe IMidacMsDetailsSpec GetTarget(gcroot<IMidacMsDetailsSpec>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        return (Agilent.MassSpectrometry.MIDAC.IMidacMsDetailsSpec)gCHandle.Target;
+        return (IMidacMsDetailsSpec)gCHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ew* InitHandle(ew* n)
+    internal static unsafe gcroot<IMidacSpecDataMs>* InitHandle(gcroot<IMidacSpecDataMs>* n)
     {
         IntPtr intPtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
         *(int*)n = (int)intPtr.ToPointer();
@@ -585,7 +586,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void FreeHandle(ew* n)
+    internal static unsafe void FreeHandle(gcroot<IMidacSpecDataMs>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -595,7 +596,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ew* SetTarget(ew* n, Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs t)
+    internal static unsafe gcroot<IMidacSpecDataMs>* SetTarget(gcroot<IMidacSpecDataMs>* n, IMidacSpecDataMs t)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
@@ -604,11 +605,11 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs GetTarget(ew* n)
+    internal static unsafe IMidacSpecDataMs GetTarget(gcroot<IMidacSpecDataMs>* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)(intPtr);
-        return (Agilent.MassSpectrometry.MIDAC.IMidacSpecDataMs)gCHandle.Target;
+        return (IMidacSpecDataMs)gCHandle.Target;
     }
 
     internal static unsafe boost.ez* Dereference(std.dt* n)
@@ -616,12 +617,12 @@ internal partial class Module1
         return GetPointer(n);
     }
 
-    internal static unsafe void DestroyIterator(std.fb* n)
+    internal static unsafe void DestroyIterator(std._String_iterator<sbyte>* n)
     {
-        DestroyIterator((std.fc*)n);
+        DestroyIterator((std._String_const_iterator<sbyte>*)n);
     }
 
-    internal static unsafe void DestroyIterator(std.fc* n)
+    internal static unsafe void DestroyIterator(std._String_const_iterator<sbyte>* n)
     {
         DestroyIterator((std.ff*)n);
     }
@@ -661,21 +662,21 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe std.dg* CopyAssign(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* CopyAssign(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         return Assign(n, _Right);
     }
 
-    internal static unsafe std.dg* Append(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* Append(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         // Takes the whole of _Right from offset 0. NoPosition is only an upper bound that the remaining
         // length clamps.
         return Append(n, _Right, 0u, NoPosition);
     }
 
-    internal static unsafe std.fa* GetAllocator(std.dg* n, std.fa* p)
+    internal static unsafe std.allocator<sbyte>* GetAllocator(std.basic_string<sbyte>* n, std.allocator<sbyte>* p)
     {
-        InitAllocator(p, (std.fa*)((byte*)n + 28));
+        InitAllocator(p, (std.allocator<sbyte>*)((byte*)n + 28));
         return p;
     }
 
@@ -683,7 +684,7 @@ internal partial class Module1
     /// Moves the contents into the inline area and drops any external block. With _Built false
     /// nothing is copied or released, and only the capacity and length fields are reset.
     /// </summary>
-    internal static unsafe void Tidy(std.dg* n, bool _Built, uint _Newsize)
+    internal static unsafe void Tidy(std.basic_string<sbyte>* n, bool _Built, uint _Newsize)
     {
         if (_Built)
         {
@@ -703,7 +704,7 @@ internal partial class Module1
                 }
                 // The block is released only after its bytes are copied out. The count passed is
                 // the capacity field plus one, e.g. 31 gives 32.
-                Deallocate((std.fa*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
+                Deallocate((std.allocator<sbyte>*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
             }
         }
         *(int*)((byte*)n + 24) = 15;
@@ -712,33 +713,33 @@ internal partial class Module1
         SetSize(n, _Newsize);
     }
 
-    internal static unsafe sbyte* Chars(std.dg* n)
+    internal static unsafe sbyte* Chars(std.basic_string<sbyte>* n)
     {
         return 16u <= *(uint*)((byte*)n + 24) ? (sbyte*)*(int*)((byte*)n + 4) : (sbyte*)((byte*)n + 4);
     }
 
-    internal static unsafe std.fa* InitAllocator(std.fa* n)
+    internal static unsafe std.allocator<sbyte>* InitAllocator(std.allocator<sbyte>* n)
     {
         return n;
     }
 
-    internal static unsafe std.fa* InitAllocator(std.fa* n, std.fa* p)
+    internal static unsafe std.allocator<sbyte>* InitAllocator(std.allocator<sbyte>* n, std.allocator<sbyte>* p)
     {
         return n;
     }
 
-    internal static unsafe void Deallocate(std.fa* n, sbyte* _Ptr, uint count)
+    internal static unsafe void Deallocate(std.allocator<sbyte>* n, sbyte* _Ptr, uint count)
     {
         // count is not used, so the release depends only on _Ptr.
         delete((void*)_Ptr);
     }
 
-    internal static unsafe sbyte* Allocate(std.fa* n, uint _Count)
+    internal static unsafe sbyte* Allocate(std.allocator<sbyte>* n, uint _Count)
     {
         return AllocateBytes(_Count, 0);
     }
 
-    internal static unsafe std.di* Assign(std.di* n, std.di* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.basic_string<char>* Assign(std.basic_string<char>* n, std.basic_string<char>* _Right, uint _Roff, uint _Count)
     {
         if (Size(_Right) < _Roff)
         {
@@ -766,10 +767,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// This is the two-byte counterpart of Tidy(std.dg*, ...). The threshold is 8, the reset value is 7, and Copy
-    /// counts characters, so 5 characters move 10 bytes.
+    /// This is the two-byte counterpart of the narrow Tidy. The threshold is 8, the reset value is 7,
+    /// and Copy counts characters, so 5 characters move 10 bytes.
     /// </summary>
-    internal static unsafe void Tidy(std.di* n, bool _Built, uint _Newsize)
+    internal static unsafe void Tidy(std.basic_string<char>* n, bool _Built, uint _Newsize)
     {
         if (_Built)
         {
@@ -781,71 +782,71 @@ internal partial class Module1
                 {
                     Copy((char*)((byte*)n + 4), source, _Newsize);
                 }
-                Deallocate((std.fd*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
+                Deallocate((std.allocator<char>*)((byte*)n + 28), source, (uint)(*(int*)((byte*)n + 24) + 1));
             }
         }
         *(int*)((byte*)n + 24) = 7;
         SetSize(n, _Newsize);
     }
 
-    internal static unsafe char* Chars(std.di* n)
+    internal static unsafe char* Chars(std.basic_string<char>* n)
     {
         return 8u <= *(uint*)((byte*)n + 24) ? (char*)*(int*)((byte*)n + 4) : (char*)((byte*)n + 4);
     }
 
-    internal static unsafe std.fd* InitAllocator(std.fd* n)
+    internal static unsafe std.allocator<char>* InitAllocator(std.allocator<char>* n)
     {
         return n;
     }
 
-    internal static unsafe std.fd* InitAllocator(std.fd* n, std.fd* p)
+    internal static unsafe std.allocator<char>* InitAllocator(std.allocator<char>* n, std.allocator<char>* p)
     {
         return n;
     }
 
-    internal static unsafe void Tidy(std.en* n)
+    internal static unsafe void Tidy(std.basic_stringbuf<sbyte>* n)
     {
         // Bit 0 of the word at offset 64 marks that the range starting at GetAreaFirst must be released.
         // The end is PutAreaLast when PutAreaNext is non-null, otherwise GetAreaLast.
         if (((*(int*)((byte*)n + 64) & 1) != 0))
         {
             sbyte* value;
-            if (PutAreaNext((std.dm*)n) != null)
+            if (PutAreaNext((std.basic_streambuf<sbyte>*)n) != null)
             {
-                value = PutAreaLast((std.dm*)n);
+                value = PutAreaLast((std.basic_streambuf<sbyte>*)n);
             }
             else
             {
-                value = GetAreaLast((std.dm*)n);
+                value = GetAreaLast((std.basic_streambuf<sbyte>*)n);
             }
             // The count is the distance from the start to the chosen end, e.g. 40 bytes apart
             // gives 40.
-            Deallocate((std.fa*)((byte*)n + 68), GetAreaFirst((std.dm*)n), (uint)(int)(value - GetAreaFirst((std.dm*)n)));
+            Deallocate((std.allocator<sbyte>*)((byte*)n + 68), GetAreaFirst((std.basic_streambuf<sbyte>*)n), (uint)(int)(value - GetAreaFirst((std.basic_streambuf<sbyte>*)n)));
         }
         // The pointers, the word at offset 60 and the flag bit are cleared after the release, so a
         // second call skips the release.
-        SetGetArea((std.dm*)n, null, null, null);
-        SetPutArea((std.dm*)n, null, null);
+        SetGetArea((std.basic_streambuf<sbyte>*)n, null, null, null);
+        SetPutArea((std.basic_streambuf<sbyte>*)n, null, null);
         *(int*)((byte*)n + 60) = 0;
         *(int*)((byte*)n + 64) &= ~1;
     }
 
-    internal static unsafe std.fm* InitAllocator(std.fm* n)
+    internal static unsafe std.allocator<pwiz.vendor_api.Agilent.Transition>* InitAllocator(std.allocator<pwiz.vendor_api.Agilent.Transition>* n)
     {
         return n;
     }
 
-    internal static unsafe std.fn* InitAllocator(std.fn* n)
+    internal static unsafe std.allocator<std.ge>* InitAllocator(std.allocator<std.ge>* n)
     {
         return n;
     }
 
-    internal static unsafe std.fe* InitAllocator(std.fe* n)
+    internal static unsafe std.allocator<short>* InitAllocator(std.allocator<short>* n)
     {
         return n;
     }
 
-    internal static unsafe std.fe* InitAllocator(std.fe* n, std.fe* p)
+    internal static unsafe std.allocator<short>* InitAllocator(std.allocator<short>* n, std.allocator<short>* p)
     {
         return n;
     }
@@ -882,9 +883,9 @@ internal partial class Module1
         DestroyIterator((std.fu*)n);
     }
 
-    internal static unsafe std.fb* Assign(std.fb* n, std.fb* p)
+    internal static unsafe std._String_iterator<sbyte>* Assign(std._String_iterator<sbyte>* n, std._String_iterator<sbyte>* p)
     {
-        Assign((std.fc*)n, (std.fc*)p);
+        Assign((std._String_const_iterator<sbyte>*)n, (std._String_const_iterator<sbyte>*)p);
         return n;
     }
 
@@ -937,7 +938,7 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe std.dg* Append(std.dg* n, std.dg* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.basic_string<sbyte>* Append(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right, uint _Roff, uint _Count)
     {
         // An offset past the end of _Right goes to ThrowOutOfRange before any copying.
         if (Length(_Right) < _Roff)
@@ -972,12 +973,12 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe std.dg* Assign(std.dg* n, std.dg* _Right)
+    internal static unsafe std.basic_string<sbyte>* Assign(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right)
     {
         return Assign(n, _Right, 0u, NoPosition);
     }
 
-    internal static unsafe std.dg* Assign(std.dg* n, std.dg* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.basic_string<sbyte>* Assign(std.basic_string<sbyte>* n, std.basic_string<sbyte>* _Right, uint _Roff, uint _Count)
     {
         if (Length(_Right) < _Roff)
         {

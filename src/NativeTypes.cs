@@ -9,11 +9,14 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Iterator_base12 { }
     internal struct _Nonscalar_ptr_iterator_tag { }
     internal struct _Scalar_ptr_iterator_tag { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bg { }
-    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct dg { }
-    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct di { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _String_const_iterator<T> { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _String_iterator<T> { }
+    internal struct allocator<T> { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct back_insert_iterator<T> { }
+    [StructLayout(LayoutKind.Sequential, Size = 60)] internal struct basic_streambuf<T> { }
+    [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct basic_stringbuf<T> { }
+    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct basic_string<T> { }
     [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct dj { }
-    [StructLayout(LayoutKind.Sequential, Size = 60)] internal struct dm { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct dp { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct dq { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ds { }
@@ -21,25 +24,14 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct du { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct dv { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct dw { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ed { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ef { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct eg { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct eh { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ei { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ej { }
-    [StructLayout(LayoutKind.Sequential, Size = 60)] internal struct el { }
-    [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct en { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct es { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct et { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct exception { }
-    internal struct fa { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fb { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fc { }
-    internal struct fd { }
-    internal struct fe { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ff { }
-    internal struct fm { }
-    internal struct fn { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fo { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fp { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fq { }
@@ -49,9 +41,6 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fu { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fv { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fw { }
-    internal struct fy { }
-    internal struct ga { }
-    internal struct gb { }
     internal struct gc { }
     internal struct gd { }
     internal struct ge { }
@@ -76,6 +65,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct out_of_range { }
     internal struct output_iterator_tag { }
     internal struct random_access_iterator_tag { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct vector<T> { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct runtime_error { }
     [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct system_error { }
     internal struct fx { internal struct _Node { } }
@@ -164,11 +154,7 @@ namespace pwiz.vendor_api.Agilent
     internal struct MidacScanRecord { }
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eq { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct er { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eu { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ev { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ew { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct nj { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot<T> { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct dz { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ea { }

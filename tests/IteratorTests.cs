@@ -15,10 +15,10 @@ public unsafe class IteratorTests
         Module1.CopyRange(doubles + 1, doubles + 3, doubles);
         Assert.Equal(new[] { 1.5, 2.5, 2.5 }, new[] { doubles[0], doubles[1], doubles[2] });
 
-        std.dg* str = Native.String("ions:");
-        std.bg dest;
+        std.basic_string<sbyte>* str = Native.String("ions:");
+        std.back_insert_iterator<std.basic_string<sbyte>> dest;
         *(int*)&dest = (int)str;
-        std.bg after;
+        std.back_insert_iterator<std.basic_string<sbyte>> after;
         fixed (byte* text = Encoding.ASCII.GetBytes(" 12 positive"))
         {
             Module1.CopyRange(&after, (sbyte*)text, (sbyte*)text + 12, dest, default, default);
@@ -47,12 +47,12 @@ public unsafe class IteratorTests
         std._Container_proxy* proxy = Native.New<std._Container_proxy>();
         std.gc* container = Native.New<std.gc>();
         *(int*)container = (int)proxy;
-        std.fb* first = Native.New<std.fb>();
+        std._String_iterator<sbyte>* first = Native.New<std._String_iterator<sbyte>>();
         *(int*)first = (int)proxy;
         Native.SetWord(proxy, 4, (int)first);
         Native.SetWord(first, 8, 1234);
 
-        std.fb* copy = Native.New<std.fb>();
+        std._String_iterator<sbyte>* copy = Native.New<std._String_iterator<sbyte>>();
         Module1.Assign(copy, first);
         Assert.Equal((int)proxy, Native.Word(copy, 0));
         Assert.Equal((int)copy, Native.Word(proxy, 4));
@@ -75,9 +75,9 @@ public unsafe class IteratorTests
     [Fact]
     public void ComparesStringIteratorsOfOneContainerOnly()
     {
-        std.fc* left = Native.New<std.fc>();
-        std.fc* right = Native.New<std.fc>();
-        std.fc* stranger = Native.New<std.fc>();
+        std._String_const_iterator<sbyte>* left = Native.New<std._String_const_iterator<sbyte>>();
+        std._String_const_iterator<sbyte>* right = Native.New<std._String_const_iterator<sbyte>>();
+        std._String_const_iterator<sbyte>* stranger = Native.New<std._String_const_iterator<sbyte>>();
         *(int*)left = *(int*)right = 0x100;
         *(int*)stranger = 0x200;
         Native.SetWord(left, 8, 40);
@@ -105,7 +105,7 @@ public unsafe class IteratorTests
     [Fact]
     public void AllocatesContainerProxiesAndElements()
     {
-        std.gb allocator;
+        std.allocator<std._Container_proxy> allocator;
         std._Container_proxy* source = Native.New<std._Container_proxy>();
         Native.SetWord(source, 0, 77);
         std._Container_proxy* proxy = Module1.Allocate(&allocator, 1u);
@@ -115,12 +115,12 @@ public unsafe class IteratorTests
         Module1.Deallocate(&allocator, proxy, 1u);
         Assert.True(Native.Released(proxy, sizeof(std._Container_proxy)));
 
-        std.fe shorts;
+        std.allocator<short> shorts;
         Assert.Equal(2147483647u, Module1.MaxSize(&shorts));
         short* block = Module1.Allocate(&shorts, 100u);
         Module1.Deallocate(&shorts, block, 100u);
         Assert.True(Native.Released(block, 200));
-        Assert.Throws<OutOfMemoryException>(() => Module1.Allocate((std.fd*)null, 0x80000000u));
+        Assert.Throws<OutOfMemoryException>(() => Module1.Allocate((std.allocator<char>*)null, 0x80000000u));
     }
 
     [Fact]

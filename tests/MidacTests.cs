@@ -15,7 +15,7 @@ public unsafe class MidacTests
     [Fact]
     public void SlotsHoldRetargetAndFreeTheirObjects()
     {
-        eq* reader = Native.New<eq>();
+        gcroot<IMidacImsReader>* reader = Native.New<gcroot<IMidacImsReader>>();
         var first = new MidacImsReader();
         var second = new MidacImsReader();
         Module1.InitHandle(reader, first);
@@ -32,7 +32,7 @@ public unsafe class MidacTests
         Module1.FreeHandle(other);
         Assert.Equal(0, *(int*)other);
 
-        eu* frameInfo = Native.New<eu>();
+        gcroot<IMidacFrameInfo>* frameInfo = Native.New<gcroot<IMidacFrameInfo>>();
         var info = new FrameInfo();
         Module1.InitHandle(frameInfo);
         Module1.SetTarget(frameInfo, info);
@@ -42,14 +42,14 @@ public unsafe class MidacTests
         Assert.Same(info, Module1.GetTarget(frameInfo));
         Module1.FreeHandle(frameInfo);
 
-        ev* details = Native.New<ev>();
+        gcroot<IMidacMsDetailsSpec>* details = Native.New<gcroot<IMidacMsDetailsSpec>>();
         var spec = new DetailsSpec();
         Module1.InitHandle(details, spec);
         Assert.Same(spec, Module1.GetTarget(details));
         Module1.FreeHandle(details);
         Assert.Equal(0, *(int*)details);
 
-        ew* data = Native.New<ew>();
+        gcroot<IMidacSpecDataMs>* data = Native.New<gcroot<IMidacSpecDataMs>>();
         var specData = new SpecData();
         Module1.InitHandle(data);
         Module1.SetTarget(data, specData);
@@ -64,9 +64,9 @@ public unsafe class MidacTests
         FrameImpl* frame = Native.New<FrameImpl>();
         Native.SetWord(frame, 4, 1);
         Native.SetWord(frame, 8, 250);
-        eq* slot = (eq*)((byte*)frame + 12);
+        gcroot<IMidacImsReader>* slot = (gcroot<IMidacImsReader>*)((byte*)frame + 12);
         Module1.InitHandle(slot, new MidacImsReader(new[] { 3, 3 }, new[] { 0, 9, 0, 4, 2 }));
-        std.ed* bins = Module1.GetNonEmptyDriftBins(frame);
+        std.vector<short>* bins = Module1.GetNonEmptyDriftBins(frame);
         short* bin = (short*)Native.Word(bins, 4);
         Assert.Equal(3, (Native.Word(bins, 8) - (int)bin) / 2);
         Assert.Equal(new short[] { 1, 3, 4 }, new[] { bin[0], bin[1], bin[2] });

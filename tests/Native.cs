@@ -32,9 +32,9 @@ internal static unsafe class Native
         return next == block;
     }
 
-    internal static std.dg* String(string text)
+    internal static std.basic_string<sbyte>* String(string text)
     {
-        std.dg* str = New<std.dg>();
+        std.basic_string<sbyte>* str = New<std.basic_string<sbyte>>();
         Module1.Tidy(str, false, 0u);
         fixed (byte* bytes = Encoding.UTF8.GetBytes(text + "\0"))
         {
@@ -43,11 +43,11 @@ internal static unsafe class Native
         return str;
     }
 
-    internal static string Text(std.dg* str) => Module1.ToManagedString(str, true);
+    internal static string Text(std.basic_string<sbyte>* str) => Module1.ToManagedString(str, true);
 
-    internal static std.di* Wide(string text)
+    internal static std.basic_string<char>* Wide(string text)
     {
-        std.di* str = New<std.di>();
+        std.basic_string<char>* str = New<std.basic_string<char>>();
         Module1.Tidy(str, false, 0u);
         fixed (char* chars = text)
         {
@@ -58,5 +58,5 @@ internal static unsafe class Native
         return str;
     }
 
-    internal static string Text(std.di* str) => new string(Module1.Chars(str), 0, (int)Module1.Size(str));
+    internal static string Text(std.basic_string<char>* str) => new string(Module1.Chars(str), 0, (int)Module1.Size(str));
 }

@@ -7,7 +7,7 @@ public unsafe class StringTests
     [Fact]
     public void AppendsTextPastTheInlineArea()
     {
-        std.dg* str = Native.String("retention");
+        std.basic_string<sbyte>* str = Native.String("retention");
         Assert.Equal(15, Native.Word(str, 24));
         Module1.AddAssign(str, Native.String(" time window"));
         Assert.Equal("retention time window", Native.Text(str));
@@ -19,7 +19,7 @@ public unsafe class StringTests
     [Fact]
     public void AppendsTextThatLiesInsideTheStringItself()
     {
-        std.dg* str = Native.String("m/z 445.12");
+        std.basic_string<sbyte>* str = Native.String("m/z 445.12");
         Module1.AddAssign(str, Module1.CStr(str));
         Assert.Equal("m/z 445.12m/z 445.12", Native.Text(str));
     }
@@ -27,8 +27,8 @@ public unsafe class StringTests
     [Fact]
     public void CopiesAllOrPartOfAString()
     {
-        std.dg* source = Native.String("precursor ion scan");
-        std.dg* copy = Native.String("old");
+        std.basic_string<sbyte>* source = Native.String("precursor ion scan");
+        std.basic_string<sbyte>* copy = Native.String("old");
         Module1.CopyAssign(copy, source);
         Assert.Equal("precursor ion scan", Native.Text(copy));
         Assert.NotEqual(Native.Word(copy, 4), Native.Word(source, 4));
@@ -41,8 +41,8 @@ public unsafe class StringTests
     [Fact]
     public void MoveTakesTheOutsideBlockOrCopiesInlineBytes()
     {
-        std.dg* target = Native.String("a long spectrum title");
-        std.dg* longSource = Native.String("another long spectrum title");
+        std.basic_string<sbyte>* target = Native.String("a long spectrum title");
+        std.basic_string<sbyte>* longSource = Native.String("another long spectrum title");
         int block = Native.Word(longSource, 4);
         Module1.MoveAssign(target, longSource);
         Assert.Equal(block, Native.Word(target, 4));
@@ -50,7 +50,7 @@ public unsafe class StringTests
         Assert.Equal(0u, Module1.Size(longSource));
         Assert.Equal(15, Native.Word(longSource, 24));
 
-        std.dg* shortSource = Native.String("MS2");
+        std.basic_string<sbyte>* shortSource = Native.String("MS2");
         Module1.MoveAssign(target, shortSource);
         Assert.Equal("MS2", Native.Text(target));
         Assert.Equal(15, Native.Word(target, 24));
@@ -60,7 +60,7 @@ public unsafe class StringTests
     [Fact]
     public void EraseAndTrimmingGrowMoveBackInline()
     {
-        std.dg* str = Native.String("total ion chromatogram");
+        std.basic_string<sbyte>* str = Native.String("total ion chromatogram");
         Module1.Erase(str, 5u, 4u);
         Assert.Equal("total chromatogram", Native.Text(str));
         Module1.Erase(str, 5u, 100u);
@@ -75,7 +75,7 @@ public unsafe class StringTests
     [Fact]
     public void RefusesAnOffsetPastTheEndAndALengthOverTheMaximum()
     {
-        std.dg* str = Native.String("abc");
+        std.basic_string<sbyte>* str = Native.String("abc");
         Assert.Throws<ArgumentOutOfRangeException>(() => Module1.Assign(str, Native.String("xy"), 3u, 1u));
         Assert.Throws<ArgumentOutOfRangeException>(() => Module1.Append(str, Native.String("xy"), 3u, 1u));
         Assert.Throws<ArgumentOutOfRangeException>(() => Module1.Erase(str, 4u, 1u));
@@ -87,7 +87,7 @@ public unsafe class StringTests
     public void ReadsUtf8ByLengthAndOtherTextUpToTheFirstZero()
     {
         Assert.Equal("µm", Module1.ToManagedString(Native.String("µm"), true));
-        std.dg* str = Native.String("ab/cd");
+        std.basic_string<sbyte>* str = Native.String("ab/cd");
         Module1.CStr(str)[2] = 0;
         Assert.Equal("ab\0cd", Module1.ToManagedString(str, true));
         Assert.Equal("ab", Module1.ToManagedString(str, false));
@@ -96,8 +96,8 @@ public unsafe class StringTests
     [Fact]
     public void EditsWideStrings()
     {
-        std.di* source = Native.Wide("drift time (ms)");
-        std.di* str = Native.Wide("");
+        std.basic_string<char>* source = Native.Wide("drift time (ms)");
+        std.basic_string<char>* str = Native.Wide("");
         Module1.Assign(str, source, 6u, 4u);
         Assert.Equal("time", Native.Text(str));
         Assert.Equal(7, Native.Word(str, 24));

@@ -15,41 +15,41 @@ public unsafe class TeardownTests
     [Fact]
     public void StringBufferCopiesItsBytesAndReleasesThem()
     {
-        std.en* buffer = Native.New<std.en>();
+        std.basic_stringbuf<sbyte>* buffer = Native.New<std.basic_stringbuf<sbyte>>();
         fixed (byte* bytes = Encoding.ASCII.GetBytes("scan 17"))
         {
             Module1.InitBuffer(buffer, (sbyte*)bytes, 7u, 0);
         }
-        sbyte* data = Module1.GetAreaFirst((std.dm*)buffer);
+        sbyte* data = Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffer);
         Assert.Equal("scan 17", new string(data, 0, 7));
-        Assert.True(data == Module1.GetAreaNext((std.dm*)buffer));
-        Assert.True(data + 7 == Module1.GetAreaLast((std.dm*)buffer));
-        Assert.True(data == Module1.PutAreaNext((std.dm*)buffer));
-        Assert.True(data + 7 == Module1.PutAreaLast((std.dm*)buffer));
+        Assert.True(data == Module1.GetAreaNext((std.basic_streambuf<sbyte>*)buffer));
+        Assert.True(data + 7 == Module1.GetAreaLast((std.basic_streambuf<sbyte>*)buffer));
+        Assert.True(data == Module1.PutAreaNext((std.basic_streambuf<sbyte>*)buffer));
+        Assert.True(data + 7 == Module1.PutAreaLast((std.basic_streambuf<sbyte>*)buffer));
         Assert.Equal(1, Native.Word(buffer, 64));
         Module1.Tidy(buffer);
         Module1.Tidy(buffer);
         Assert.True(Native.Released(data, 7));
-        Assert.True(Module1.GetAreaFirst((std.dm*)buffer) == null && Module1.PutAreaLast((std.dm*)buffer) == null);
+        Assert.True(Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffer) == null && Module1.PutAreaLast((std.basic_streambuf<sbyte>*)buffer) == null);
         Assert.Equal(0, Native.Word(buffer, 60));
     }
 
     [Fact]
     public void WriteOnlyBufferStartsAtTheEndAndConstantOneCopiesNothing()
     {
-        std.en* buffer = Native.New<std.en>();
+        std.basic_stringbuf<sbyte>* buffer = Native.New<std.basic_stringbuf<sbyte>>();
         fixed (byte* bytes = Encoding.ASCII.GetBytes("abc"))
         {
             Module1.InitBuffer(buffer, (sbyte*)bytes, 3u, 4 | 16);
-            sbyte* data = Module1.GetAreaFirst((std.dm*)buffer);
-            Assert.True(Module1.GetAreaNext((std.dm*)buffer) == null);
-            Assert.True(data + 3 == Module1.PutAreaNext((std.dm*)buffer));
+            sbyte* data = Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffer);
+            Assert.True(Module1.GetAreaNext((std.basic_streambuf<sbyte>*)buffer) == null);
+            Assert.True(data + 3 == Module1.PutAreaNext((std.basic_streambuf<sbyte>*)buffer));
             Module1.Tidy(buffer);
             Assert.True(Native.Released(data, 3));
 
             Module1.InitBuffer(buffer, (sbyte*)bytes, 3u, 4 | 2);
             Assert.Equal(6, Native.Word(buffer, 64));
-            Assert.True(Module1.GetAreaFirst((std.dm*)buffer) == null && Module1.PutAreaNext((std.dm*)buffer) == null);
+            Assert.True(Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffer) == null && Module1.PutAreaNext((std.basic_streambuf<sbyte>*)buffer) == null);
         }
     }
 
@@ -69,16 +69,16 @@ public unsafe class TeardownTests
             Native.SetWord(buffer, 56, (int)locale);
             fixed (byte* bytes = Encoding.ASCII.GetBytes("frame 12 of 40 drift"))
             {
-                Module1.InitBuffer((std.en*)buffer, (sbyte*)bytes, 20u, 0);
+                Module1.InitBuffer((std.basic_stringbuf<sbyte>*)buffer, (sbyte*)bytes, 20u, 0);
             }
         }
-        sbyte* data = Module1.GetAreaFirst((std.dm*)buffers[0]);
+        sbyte* data = Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffers[0]);
         Module1.DestroyStringStream((std.dj*)stream);
         Assert.True(Native.Released(data, 20));
         Assert.Equal(1, Native.Word(facet, 4));
         Assert.False(Native.Released(facet, 32));
         Module1.DestroyStringBuffer((boost.io.jh*)other);
-        Assert.True(Module1.GetAreaFirst((std.dm*)buffers[1]) == null);
+        Assert.True(Module1.GetAreaFirst((std.basic_streambuf<sbyte>*)buffers[1]) == null);
         Assert.True(Native.Released(facet, 32));
     }
 
