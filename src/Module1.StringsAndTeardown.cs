@@ -246,7 +246,7 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe std.ft* cuq(std.ft* n, std.ft* p)
+    internal static unsafe std.ft* Assign(std.ft* n, std.ft* p)
     {
         Assign((std.fv*)n, (std.fv*)p);
         return n;

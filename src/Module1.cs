@@ -901,7 +901,7 @@ internal partial class Module1
 
     internal static unsafe std.fp* Assign(std.fp* n, std.fp* p)
     {
-        cuq((std.ft*)n, (std.ft*)p);
+        Assign((std.ft*)n, (std.ft*)p);
         return n;
     }
 
