@@ -1,9 +1,7 @@
 using System;
-using System.Data.Common;
 using System.Runtime.InteropServices;
 
 using Agilent.MassSpectrometry.DataAnalysis;
-using std;
 
 internal static partial class Module1
 {

@@ -1,6 +1,6 @@
 using System;
 
-internal partial class Module1
+internal static partial class Module1
 {
     internal static readonly uint NoPosition = uint.MaxValue;
 

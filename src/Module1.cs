@@ -3,7 +3,7 @@ using System.Text;
 using Agilent.MassSpectrometry.MIDAC;
 using pwiz.vendor_api.Agilent;
 
-internal partial class Module1
+internal static partial class Module1
 {
     internal static unsafe void Noop(std._Bool_struct* value)
     {
