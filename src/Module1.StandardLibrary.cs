@@ -304,7 +304,7 @@ internal static partial class Module1
 	{
 		// The wide char limit is 2147483647 elements, which keeps element count times 2 within the
 		// 32 bit byte range.
-		uint count = 2147483647u;
+		uint count = int.MaxValue;
 		return 0u < count ? count : 1u;
 	}
 
@@ -734,7 +734,7 @@ internal static partial class Module1
 
 	internal static unsafe uint MaxSize(std.allocator<short>* allocator)
 	{
-		uint count = 2147483647u;
+		uint count = int.MaxValue;
 		return 0u < count ? count : 1u;
 	}
 
